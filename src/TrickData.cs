@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Generic;
+using jalnemex.SimpleJSON;
+using UnityEngine;
+
+/// <summary>
+/// Lazily created singleton holding the bundled trick table. LoadTricks must run before Length,
+/// GetTricks or any lookup.
+/// </summary>
+public class TrickData
+{
+	private static TrickData _instance;
+
+	private TrickRecord _trick;
+
+	private TrickRecord[] _tricks;
+
+	private Dictionary<string, int> _csvHeader = new Dictionary<string, int>();
+
+	private TrickData()
+	{
+	}
+
+	public static TrickData Instance
+	{
+		get
+		{
+			if (_instance == null)
+			{
+				_instance = new TrickData();
+			}
+			return _instance;
+		}
+	}
+
+	public int Length => _tricks.Length;
+
+	public TrickRecord[] GetTricks()
+	{
+		return _tricks;
+	}
+
+	/// <summary>
+	/// Matches the Index column, not the array position, and returns null when none matches.
+	/// </summary>
+	public TrickRecord GetTrickByIndex(int trickIndex)
+	{
+		TrickRecord[] tricks = _tricks;
+		foreach (TrickRecord trickRecord in tricks)
+		{
+			if (trickRecord.Index == trickIndex)
+			{
+				return trickRecord;
+			}
+		}
+		return null;
+	}
+
+	public void LoadTricks()
+	{
+		GetFreshLevelsFromCSV();
+	}
+
+	private void GetFreshLevelsFromCSV()
+	{
+		TextAsset textAsset = Resources.Load<TextAsset>("Customization/tricks");
+		string text = textAsset.text;
+		string[] array = text.Split('\n');
+		// Row 0 is the header, row 1 is skipped, and the last split piece is dropped. E.g. 10
+		// pieces give 7 tricks from rows 2 to 8.
+		_tricks = new TrickRecord[array.Length - 3];
+		CSVHeaderRead(array[0]);
+		for (int i = 2; i < array.Length - 1; i++)
+		{
+			CSVLineToBike(i - 2, array[i]);
+		}
+		// The header map is set to null and CSVHeaderRead does not recreate it, so LoadTricks can
+		// run only once.
+		_csvHeader.Clear();
+		_csvHeader = null;
+	}
+
+	private void CSVLineToBike(int place, string trickCSV)
+	{
+		string[] array = trickCSV.Split('|');
+		// A row with fewer fields than header columns is skipped, leaving a null slot in _tricks.
+		if (array.Length < _csvHeader.Count)
+		{
+			return;
+		}
+		TrickRecord trickRecord = null;
+		string name = array[_csvHeader["Name"]].Trim();
+		int price = int.Parse(array[_csvHeader["Price"]].Trim());
+		int index = int.Parse(array[_csvHeader["Index"]].Trim());
+		bool locked = int.Parse(array[_csvHeader["Locked"]].Trim()) == 1;
+		trickRecord = new TrickRecord(name, price, index, locked);
+		_tricks[place] = trickRecord;
+	}
+
+	private void CSVHeaderRead(string headerCSV)
+	{
+		_csvHeader.Clear();
+		string[] array = headerCSV.Split('|');
+		for (int i = 0; i < array.Length; i++)
+		{
+			if (array[i].Trim(' ') != string.Empty)
+			{
+				// Add throws on a duplicate column name.
+				_csvHeader.Add(array[i].Trim(), i);
+			}
+		}
+	}
+
+	/// <summary>
+	/// A trick whose file fails to load is logged, and the remaining tricks still load.
+	/// </summary>
+	public void Load()
+	{
+		TrickRecord[] tricks = _tricks;
+		foreach (TrickRecord trickRecord in tricks)
+		{
+			try
+			{
+				trickRecord.Load();
+			}
+			catch (Exception ex)
+			{
+				Utils.LogError("Load() TrickData -> TrickRecord nespej ieladed JSONu; " + ex);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Only backup entries whose Index matches an existing trick are applied and saved; the rest
+	/// are ignored.
+	/// </summary>
+	public void RestoreFromBackup(List<TrickRecord> tricks)
+	{
+		foreach (TrickRecord item in tricks)
+		{
+			TrickRecord[] array = _tricks;
+			foreach (TrickRecord trickRecord in array)
+			{
+				if (trickRecord.Index == item.Index)
+				{
+					trickRecord.UpdateFromRestore(item);
+					trickRecord.Save();
+					break;
+				}
+			}
+		}
+	}
+}
