@@ -128,11 +128,13 @@ public class BikeDirtBehaviour : MonoBehaviour, IDirtBehaviour
         }
     }
 
-    /// <summary>
-    /// Requires SetData to have run with HD on, since the pools are only built there.
-    /// </summary>
     public void Reset()
     {
+        // The pools exist once SetData has run with HD on.
+        if (smokeFrontPool == null)
+        {
+            return;
+        }
         smokeFrontPool.Reset();
         smokeRearPool.Reset();
         dirtRearPool.Reset();

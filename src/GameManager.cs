@@ -88,7 +88,7 @@ public static class GameManager
         // find start
         _start = GameObject.FindWithTag("StartZone");
 
-        if (!_levelRecord.IsMultiplayer()) LevelData.Instance.UnlockLevels();
+        if (_levelRecord.IsRegular() && !_levelRecord.IsMultiplayer()) LevelData.Instance.UnlockLevels();
 
         // raise start, it's under the collider to not be visible
         var startPosition = _start.transform.position;

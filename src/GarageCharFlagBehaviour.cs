@@ -1,4 +1,3 @@
-using PlayerSettings;
 using UnityEngine;
 
 public class GarageCharFlagBehaviour : MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PlayerSettings;
 using UnityEngine.UI;
 
 public class GarageStarsBehaviour : MonoBehaviour {

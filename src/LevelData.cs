@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using jalnemex.SimpleJSON;
-using NN.Utils;
 using UnityEngine;
 
 public class LevelData

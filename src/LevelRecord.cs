@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using jalnemex.SimpleJSON;
-using NN.Utils;
 using UnityEngine;
 
 public class LevelRecord: ICloneable, ILevelRecord
@@ -330,7 +329,7 @@ public class LevelRecord: ICloneable, ILevelRecord
         jn["Shared"].AsInt = (LevelCollected.Shared) ? 1 : 0;
         jn["Tried"].AsInt = (LevelCollected.Tried) ? 1 : 0;
         jn["Locked"].AsInt = (_locked) ? 1 : 0;
-        jn["HadAnimation"].AsBool = false;
+        jn["HadStarsAnimation"].AsBool = false;
         jn["HadUnlockAnimation"].AsBool = false;
         var jsonString = jn.ToString();
         File.WriteAllText((DataManager.LevelCacheFilePath + Name + ".moto"), jsonString);
@@ -372,10 +371,10 @@ public class LevelRecord: ICloneable, ILevelRecord
         _hadUnlockAnimation = N["HadUnlockAnimation"].AsBool;
         if (collear.BestStars > 0)
             DataManager.RecountStars += collear.BestStars;
-        // Assigned directly, without the new-record check, so a larger saved time still replaces
-        // the current best.
-        SetBestTime(N["BestTime"].AsFloat);
         LevelCollected = collear;
+        // Assigned directly, without the new-record check, after LevelCollected is replaced so the
+        // saved best time is kept.
+        SetBestTime(N["BestTime"].AsFloat);
 
         Button.Reset();
     }

@@ -170,6 +170,7 @@ public class PromoBehaviour : MonoBehaviour
         var count = PromoRecord.AvailablePromoCount;
         var all = PromoRecord.Values;
         var availablePromos = all.Where(PromoRecordExtensions.ShouldShow).ToList();
+        if (count == 0) return availablePromos;
         // Rotates which promo leads. For example, topPromo 7 with count 3 picks index 1. The rest
         // keep their original order.
         var first = availablePromos[topPromo % count];

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SimpleJSON;
+using jalnemex.SimpleJSON;
 using System;
 
 /// <summary>

@@ -1,5 +1,5 @@
 using System;
-using SimpleJSON;
+using jalnemex.SimpleJSON;
 
 public class SpecialLeaderboardRecordList
 {

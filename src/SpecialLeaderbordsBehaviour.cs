@@ -49,9 +49,9 @@ public class SpecialLeaderbordsBehaviour : MonoBehaviour
 		}
 		// Old rows are cleared before the request, and the callback refills them.
 		_leaderboard.Clear();
-		SpecialLeaderboardList.Instance.SelectedType = LeaderboardTypes.LOCAL;
+		SpecialLeaderboardList.Instance.SelectedType = LeaderboardTypes.GLOBAL;
 		SpecialLeaderboardList.Instance.SelectedLevel = _selectedLevel;
-		SpecialLeaderboardList.Instance.GetLeaderboard(_selectedLevel, LeaderboardTypes.LOCAL, delegate
+		SpecialLeaderboardList.Instance.GetLeaderboard(_selectedLevel, LeaderboardTypes.GLOBAL, delegate
 		{
 			_leaderboard.Show();
 			SetMyInfo();
@@ -65,10 +65,10 @@ public class SpecialLeaderbordsBehaviour : MonoBehaviour
 			return;
 		}
 		_leaderboard.Clear();
-		SpecialLeaderboardList.Instance.SelectedType = LeaderboardTypes.GLOBAL;
+		SpecialLeaderboardList.Instance.SelectedType = LeaderboardTypes.LOCAL;
 		SpecialLeaderboardList.Instance.SelectedLevel = _selectedLevel;
 		Utils.Log("|" + _selectedLevel + "| blehhhhhh", Utils.LogType.DEBUG);
-		SpecialLeaderboardList.Instance.GetLeaderboard(_selectedLevel, LeaderboardTypes.GLOBAL, delegate
+		SpecialLeaderboardList.Instance.GetLeaderboard(_selectedLevel, LeaderboardTypes.LOCAL, delegate
 		{
 			_leaderboard.Show();
 			SetMyInfo();

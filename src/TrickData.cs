@@ -74,8 +74,7 @@ public class TrickData
 		{
 			CSVLineToBike(i - 2, array[i]);
 		}
-		// The header map is set to null and CSVHeaderRead does not recreate it, so LoadTricks can
-		// run only once.
+		// The header map exists only while a load runs; CSVHeaderRead creates it again.
 		_csvHeader.Clear();
 		_csvHeader = null;
 	}
@@ -99,7 +98,7 @@ public class TrickData
 
 	private void CSVHeaderRead(string headerCSV)
 	{
-		_csvHeader.Clear();
+		_csvHeader = new Dictionary<string, int>();
 		string[] array = headerCSV.Split('|');
 		for (int i = 0; i < array.Length; i++)
 		{

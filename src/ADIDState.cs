@@ -1,0 +1,6 @@
+public enum ADIDState
+{
+    NotInitialised,
+    AdTrackinDisabled,
+    Empty
+}

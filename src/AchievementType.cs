@@ -1,0 +1,6 @@
+public enum AchievementType
+{
+    CRASH,
+    CRASH_2,
+    CRASH_3
+}

@@ -1,0 +1,5 @@
+public enum DebugModeRestrictionType
+{
+    OnlyIfDebug,
+    OnlyIfNotDebug
+}

@@ -1,0 +1,6 @@
+public enum FBShareType
+{
+    Regular,
+    NewRecord,
+    NewCharacter
+}

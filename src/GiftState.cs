@@ -1,0 +1,5 @@
+public enum GiftState
+{
+    Available,
+    Opened
+}

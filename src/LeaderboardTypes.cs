@@ -1,0 +1,5 @@
+public enum LeaderboardTypes
+{
+    LOCAL,
+    GLOBAL
+}

@@ -1,0 +1,6 @@
+public enum PostGameStates
+{
+    Idle,
+    WaitForReveal,
+    WaitForText
+}

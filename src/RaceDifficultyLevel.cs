@@ -1,0 +1,6 @@
+public enum RaceDifficultyLevel
+{
+    Easy,
+    Medium,
+    Hard
+}

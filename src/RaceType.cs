@@ -1,0 +1,7 @@
+public enum RaceType
+{
+    Regular,
+    Bonus,
+    Multiplayer,
+    Multiplayer_Test
+}

@@ -1,0 +1,38 @@
+using jalnemex.core.commerce;
+using UnityEngine;
+
+/// <summary>
+/// The game's start: loads every table and the saved progress once it wakes, then drives the backup.
+/// </summary>
+public class Startup : MonoBehaviour
+{
+    public static Startup MB;
+    public static bool Initialized;
+    public static BillingController InAppPurchaseController;
+
+    private void Awake()
+    {
+        MB = this;
+        Initialized = false;
+
+        LevelData.Instance.LoadAllLevels();
+        LevelData.Instance.Load();
+        LevelSpecialData.Instance.LoadSpecials();
+        LevelSpecialData.Instance.Load();
+        TrickData.Instance.LoadTricks();
+        TrickData.Instance.Load();
+        BikeData.Instance.GetLength();
+        TutorialData.Load();
+
+        jalnemex.BackupID.Init();
+        InAppPurchaseController = new BillingController();
+
+        Initialized = true;
+        BackupData.Instance.Init();
+    }
+
+    private void Update()
+    {
+        BackupData.Instance.Update();
+    }
+}

@@ -1,0 +1,7 @@
+public enum TrackZoneType
+{
+    Default,
+    Water,
+    Mud,
+    Rocks
+}
