@@ -48,6 +48,10 @@ namespace UnityEngine
             throw new MissingFieldException(target.GetType().Name, field);
         }
 
+        // The player's fingers on the screen (none when called without positions) and the device's tilt.
+        public static void Touch(params Vector2[] positions) => Input.Touches = positions;
+        public static void Tilt(Vector3 acceleration) => Input.acceleration = acceleration;
+
         // One frame: Time advances (deltaTime = seconds * timeScale); Start for components not started yet;
         // FixedUpdate once per fixedDeltaTime of scaled time passed; Update; coroutines (yield null,
         // WaitForSeconds in scaled time, nested routines); LateUpdate; the frame's Destroy calls
@@ -62,6 +66,8 @@ namespace UnityEngine
             Resources.Reset();
             UnityEngine.SceneManagement.SceneManager.Scenes.Clear();
             Time.Reset();
+            Touch();
+            Tilt(Vector3.zero);
             PlayerPrefs.Reset();
             QualitySettings.Reset();
             Application._dataPath = Application.DefaultDataPath;

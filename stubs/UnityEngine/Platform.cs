@@ -39,12 +39,13 @@ namespace UnityEngine
         public Vector2 position { get; set; }
     }
 
-    // No touch screen or accelerometer here: no touches, no tilt.
+    // No touch screen or accelerometer here: the touches and tilt are the ones the host sets (HostHooks.Touch, Tilt).
     public static class Input
     {
-        public static int touchCount => 0;
-        public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
-        public static Vector3 acceleration => Vector3.zero;
+        internal static Vector2[] Touches = new Vector2[0];
+        public static int touchCount => Touches.Length;
+        public static Touch GetTouch(int index) => new Touch { position = Touches[index] };
+        public static Vector3 acceleration { get; internal set; }
     }
 
     public static class Debug
