@@ -26,9 +26,9 @@ public static class GameScene
         foreach (GameScreenType type in Enum.GetValues(typeof(GameScreenType)))
             Child(ui, type.ToString()).SetActive(false);
 
-        var sounds = new GameObject("Sounds");
+        var sfx = Child(new GameObject("Sounds"), "Sfx");
         foreach (var name in new[] { "BikeCrash", "Coin", "FinishCrateClick", "FinishCrateDrop", "FinishCrateOpen", "FinishLineCrossed", "Play", "Restart", "StyleUnlock" })
-            Child(Child(sounds, "Sfx"), name).AddComponent<AudioSource>();
+            Child(sfx, name).AddComponent<AudioSource>();
 
         new GameObject("Startup").AddComponent<Startup>();
     }

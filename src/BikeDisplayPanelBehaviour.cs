@@ -40,8 +40,8 @@ public class BikeDisplayPanelBehaviour : MonoBehaviour
         if (_bikeRecord == null || _bike == null) return;
 
         _designSetter.SetUp(_bike, _bikeRecord);
-        _designSetter.SetCurrentSwapperTextures();
         _designSetter.SetCamera(_cameraBehaviour);
+        _designSetter.SetCurrentSwapperTextures();
     }
 
     private void LoadBike()

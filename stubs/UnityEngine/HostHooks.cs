@@ -52,6 +52,9 @@ namespace UnityEngine
         public static void Touch(params Vector2[] positions) => Input.Touches = positions;
         public static void Tilt(Vector3 acceleration) => Input.acceleration = acceleration;
 
+        // The device's advertising-ID service as the Android plug-in answers it: set up, ad tracking allowed, the ID.
+        public static void AdvertisingId(bool initialised, bool adTracking, string id) => AndroidStandIns.TalviVelADID.Set(initialised, adTracking, id);
+
         // One frame: Time advances (deltaTime = seconds * timeScale); Start for components not started yet;
         // FixedUpdate once per fixedDeltaTime of scaled time passed; Update; coroutines (yield null,
         // WaitForSeconds in scaled time, nested routines); LateUpdate; the frame's Destroy calls

@@ -25,9 +25,10 @@ public static class TestGame
         .SelectMany(t => t.GetFields(Statics)).Where(f => !f.IsLiteral && !f.IsInitOnly)
         .Select(f => (f, f.GetValue(null))).ToList();
 
-    /// <summary>A first start of the game on an empty data folder; returns the folder.</summary>
+    /// <summary>A first start of the game on an empty data folder and server; returns the folder.</summary>
     public static string Fresh()
     {
+        Services.GameServer.Clear();
         var dataPath = Path.Combine(Path.GetTempPath(), "bikegame-tests", Guid.NewGuid().ToString("N"));
         Restart(dataPath);
         return dataPath;
