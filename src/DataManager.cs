@@ -132,12 +132,7 @@ public static class DataManager
         }
 
         LevelData.Instance.ClearSelected();
-        LevelData.Instance.LoadAllLevels();
-        LevelData.Instance.Load();
-        LevelSpecialData.Instance.LoadSpecials();
-        LevelSpecialData.Instance.Load();
-        TrickData.Instance.LoadTricks();
-        TrickData.Instance.Load();
+        Startup.LoadProgress();
         Flush();
     }
 

@@ -15,6 +15,20 @@ public class Startup : MonoBehaviour
         MB = this;
         Initialized = false;
 
+        LoadProgress();
+
+        jalnemex.BackupID.Init();
+        InAppPurchaseController = new BillingController();
+
+        Initialized = true;
+        BackupData.Instance.Init();
+    }
+
+    /// <summary>
+    /// Every table with the saved progress over it.
+    /// </summary>
+    public static void LoadProgress()
+    {
         LevelData.Instance.LoadAllLevels();
         LevelData.Instance.Load();
         LevelSpecialData.Instance.LoadSpecials();
@@ -23,12 +37,6 @@ public class Startup : MonoBehaviour
         TrickData.Instance.Load();
         BikeData.Instance.GetLength();
         TutorialData.Load();
-
-        jalnemex.BackupID.Init();
-        InAppPurchaseController = new BillingController();
-
-        Initialized = true;
-        BackupData.Instance.Init();
     }
 
     private void Update()

@@ -535,7 +535,7 @@ namespace UnityEngine
             if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
             var t = v.GetType();
             if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType && IsPlainStruct(t)) return v;
-            if (v is Events.UnityEventBase ev) return ev.CopyFor(x => x is Object xo && map.TryGetValue(xo, out var mx) ? mx : x);
+            if (v is Events.UnityEventBase) return Activator.CreateInstance(t, true);   // run-time listeners stay behind, as in Unity
             if (t.IsArray)
             {
                 var et = t.GetElementType();

@@ -15,19 +15,6 @@ namespace UnityEngine.Events
         public void RemoveAllListeners() => _calls.Clear();
         protected void Add(Delegate d) { if (d != null) _calls.Add(d); }
         protected void Remove(Delegate d) => _calls.Remove(d);
-
-        // Instantiate copies the listeners that point at objects (the editor's persistent calls),
-        // pointed at the copies inside the cloned hierarchy; listeners on closures stay behind.
-        internal UnityEventBase CopyFor(Func<object, object> remap)
-        {
-            var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
-            foreach (var d in _calls)
-            {
-                if (d.Target == null) copy._calls.Add(d);
-                else if (d.Target is Object) copy._calls.Add(Delegate.CreateDelegate(d.GetType(), remap(d.Target), d.Method));
-            }
-            return copy;
-        }
     }
 
     [Serializable]
