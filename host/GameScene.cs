@@ -105,12 +105,33 @@ public static class GameScene
     }
 
     /// <summary>
+    /// The level loaded through LevelManager as the player starts it, up to the end of the countdown (StartGame,
+    /// PauseOff): build adds to the level prefab before it loads, loaded touches the loaded copy before its first frame.
+    /// </summary>
+    public static void StartRace(ILevelRecord record, int coins = 10, Action<GameObject> build = null, Action<Transform> loaded = null)
+    {
+        LevelLineupManager.SetSelectedLevel(record);
+        var prefab = BuildLevel(record, coins);
+        build?.Invoke(prefab);
+        LevelManager.LoadLevel(record);
+        loaded?.Invoke(GameObject.Find("LevelContainer").transform);
+        for (int frame = 0; !GameManager.AllReady; frame++)
+        {
+            if (frame == 600)
+                throw new TimeoutException(record.GetName() + " is not ready after 600 frames");
+            HostHooks.Step();
+        }
+        GameManager.StartGame();
+        GameManager.ExecuteCommand(GameCommand.PauseOff);
+    }
+
+    /// <summary>
     /// The physics' part of a ride, one frame at a time: each simulated body moves by its velocity, and
     /// the player's entity trigger gets OnTriggerEnter2D for every level trigger it passes.
     /// </summary>
     public static void Ride(float seconds, float frame = 1f / 60f)
     {
-        for (float t = 0; t < seconds; t += frame)
+        for (int i = 0, frames = (int)Math.Round(seconds / frame); i < frames; i++)
         {
             HostHooks.Step(frame);
             if (GameManager.Player == null)
@@ -118,11 +139,12 @@ public static class GameScene
 
             var player = GameManager.Player.transform;
             var from = player.position.x;
-            foreach (var body in GameObject.Find("LevelContainer").GetComponentsInChildren<Rigidbody2D>())
+            var level = GameObject.Find("LevelContainer");
+            foreach (var body in level.GetComponentsInChildren<Rigidbody2D>())
                 if (body.simulated)
                     body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
 
-            foreach (var trigger in GameObject.Find("LevelContainer").GetComponentsInChildren<Collider2D>())
+            foreach (var trigger in level.GetComponentsInChildren<Collider2D>())
             {
                 var x = trigger.bounds.center.x;
                 if (trigger.isTrigger && !trigger.transform.IsChildOf(player) && x > from && x <= player.position.x)
@@ -131,27 +153,37 @@ public static class GameScene
         }
     }
 
-    private static Collider2D Trigger(GameObject level, string name, string tag, float x)
+    /// <summary>A collider on a new child of the level at x along the track, a trigger unless isTrigger is false.</summary>
+    public static Collider2D Trigger(GameObject level, string name, string tag, float x, bool isTrigger = true)
     {
         var trigger = Child(level, name);
         trigger.tag = tag;
         trigger.transform.localPosition = new Vector3(x, 0, 0);
         var collider = trigger.AddComponent<Collider2D>();
-        collider.isTrigger = true;
+        collider.isTrigger = isTrigger;
         return collider;
     }
 
-    private static GameObject Prefab(string path)
+    /// <summary>A prefab registered under the path, named by its last part; the components are added once it is an asset.</summary>
+    public static GameObject Prefab(string path, params Type[] components)
     {
         var prefab = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
         HostHooks.RegisterAsset(path, prefab);
-        return prefab;
+        return Add(prefab, components);
     }
 
-    public static GameObject Child(GameObject parent, string name)
+    /// <summary>A new child of the parent; the components are added once it is in place.</summary>
+    public static GameObject Child(GameObject parent, string name, params Type[] components)
     {
         var child = new GameObject(name);
         child.transform.SetParent(parent.transform);
-        return child;
+        return Add(child, components);
+    }
+
+    private static GameObject Add(GameObject go, Type[] components)
+    {
+        foreach (var type in components)
+            go.AddComponent(type);
+        return go;
     }
 }

@@ -16,14 +16,7 @@ public static class Program
         var record = LevelData.Instance.GetLevels()["1"];
         Console.WriteLine("Saved progress: " + Progress(record));
 
-        LevelLineupManager.SetSelectedLevel(record);
-        GameScene.BuildLevel(record, record.CoinsInLevel);
-        LevelManager.LoadLevel(record);
-        while (!GameManager.AllReady)
-            HostHooks.Step();
-
-        GameManager.StartGame();
-        GameManager.ExecuteCommand(GameCommand.PauseOff);
+        GameScene.StartRace(record, record.CoinsInLevel);
         Console.WriteLine("Racing " + record.GetDisplayName() + ": holding the right side of the screen");
         HostHooks.Touch(new Vector2(Screen.width * 0.75f, Screen.height / 2f));
         for (int second = 0; second < 60 && !GameManager.PlayerState.finished; second++)

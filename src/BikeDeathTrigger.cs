@@ -31,4 +31,15 @@ public class BikeDeathTrigger : MonoBehaviour
         collTag = other.tag;
         GameManager.BikeJustDied();
     }
+
+    // Leaving the contact (a reset moves the bike away) forgets it, so a later death is not read as drowned.
+    void OnTriggerExit2D(Collider2D coll)
+    {
+        collTag = string.Empty;
+    }
+
+    void OnCollisionExit2D(Collision2D coll)
+    {
+        collTag = string.Empty;
+    }
 }

@@ -7,9 +7,6 @@ using UnityEngine;
 /// </summary>
 public class BikeEntityTrigger : MonoBehaviour
 {
-    public string collName = string.Empty;
-    public string collTag = string.Empty;
-
     private BikeStateData _state;
 
     void Awake()
@@ -21,9 +18,6 @@ public class BikeEntityTrigger : MonoBehaviour
     {
         if (!GameManager.Initialized)
             return;
-
-        collName = coll.name;
-        collTag = coll.tag;
 
         if (_state.gameObject.tag != "Player")
         {
@@ -58,15 +52,10 @@ public class BikeEntityTrigger : MonoBehaviour
         }
     }
 
-    void OnTriggerExit2D(Collider2D coll)
-    {
-        collName = string.Empty;
-        collTag = string.Empty;
-    }
-
+    /// <summary>
+    /// Nothing of its own to put back: the bike's state is reset by BikeStateData.
+    /// </summary>
     public void Reset()
     {
-        collName = string.Empty;
-        collTag = string.Empty;
     }
 }

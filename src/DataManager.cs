@@ -118,7 +118,7 @@ public static class DataManager
         TutorialData.ForcedPointer = TutorialData.DontForce;
         foreach (BikeRecord bike in BikeData.Instance.GetAllBikeArray())
         {
-            for (int i = 0; bike != null && bike.BikeUpgrades != null && bike.BikeUpgrades.GetUpgrade(i) != null; i++)
+            for (int i = 0; bike.BikeUpgrades.GetUpgrade(i) != null; i++)
             {
                 bike.BikeUpgrades.SetUpgradeLevel(i, 0);
             }
@@ -131,7 +131,7 @@ public static class DataManager
             }
         }
 
-        LevelData.Instance.ClearSelected();
+        LevelLineupManager.ClearSelected();
         Startup.LoadProgress();
         Flush();
     }

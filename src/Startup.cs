@@ -35,12 +35,18 @@ public class Startup : MonoBehaviour
         LevelSpecialData.Instance.Load();
         TrickData.Instance.LoadTricks();
         TrickData.Instance.Load();
-        BikeData.Instance.GetLength();
+        _ = BikeData.Instance;
         TutorialData.Load();
     }
 
+    /// <summary>
+    /// Runs the second step of a queued two-step command (Reset, HD, SaveGameSP) the frame after its
+    /// loading popup was shown, and the backup.
+    /// </summary>
     private void Update()
     {
+        if (GameManager.CommandQueue.Count > 0)
+            GameManager.ExecuteCommand(GameManager.CommandQueue.Peek());
         BackupData.Instance.Update();
     }
 }

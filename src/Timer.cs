@@ -2,8 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// On the level's root ("LevelContainer"): counts the race time while started and not paused, and
-/// does the race's per-frame work: it runs the second step of a queued two-step command (the frame
-/// after its loading popup was shown) and checks the player against the level's bounds.
+/// checks the player against the level's bounds every frame of a race.
 /// </summary>
 public class Timer : MonoBehaviour
 {
@@ -38,13 +37,7 @@ public class Timer : MonoBehaviour
         if (_running && !_paused)
             TimeElapsed += Time.deltaTime;
 
-        if (!GameManager.Initialized)
-            return;
-
-        if (GameManager.CommandQueue.Count > 0)
-            GameManager.ExecuteCommand(GameManager.CommandQueue.Peek());
-
-        if (!GameManager.GamePaused)
+        if (GameManager.Initialized && !GameManager.GamePaused)
             GameManager.CheckBikeAgainstBounds();
     }
 }

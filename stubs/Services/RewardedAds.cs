@@ -5,18 +5,16 @@ namespace Services
 {
     public static class RewardedAds
     {
-        /// <summary>Set once the network's test screen was opened.</summary>
-        public static bool TestScreenShown;
-
         /// <summary>Shows a rewarded ad and reports whether it was watched to the end.</summary>
         public static void Show(Action<bool> closed)
         {
             closed(true);
         }
 
+        /// <summary>The network's test screen: there is none, so it is only logged.</summary>
         public static void ShowTestScreen()
         {
-            TestScreenShown = true;
+            UnityEngine.Debug.Log("Rewarded ads: test screen");
         }
     }
 }

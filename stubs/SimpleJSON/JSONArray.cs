@@ -8,17 +8,6 @@ namespace jalnemex.SimpleJSON
     {
         private readonly List<JSONNode> _list = new List<JSONNode>();
 
-        /// <summary>An index out of range reads as missing; writing there appends.</summary>
-        public override JSONNode this[int index]
-        {
-            get { return index >= 0 && index < _list.Count ? _list[index] : new JSONLazyCreator(this, null); }
-            set
-            {
-                if (index >= 0 && index < _list.Count) _list[index] = value ?? new JSONData(null);
-                else Add(value);
-            }
-        }
-
         public override int Count { get { return _list.Count; } }
         public override IEnumerable<JSONNode> Childs { get { return _list.ToArray(); } }
 

@@ -1,5 +1,4 @@
 // A stand-in for the SimpleJSON library, written from its callers: a JSON object, keys in insertion order.
-using System;
 using System.Collections.Generic;
 using System.Text;
 
@@ -21,7 +20,6 @@ namespace jalnemex.SimpleJSON
         }
 
         public override int Count { get { return _keys.Count; } }
-        public override IEnumerable<string> Keys { get { return _keys.ToArray(); } }
 
         public override IEnumerable<JSONNode> Childs
         {
@@ -33,7 +31,6 @@ namespace jalnemex.SimpleJSON
 
         public override void Add(string key, JSONNode item)
         {
-            if (key == null) key = Guid.NewGuid().ToString();
             if (!_items.ContainsKey(key)) _keys.Add(key);
             _items[key] = item ?? new JSONData(null);
         }

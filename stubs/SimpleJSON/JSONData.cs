@@ -15,11 +15,7 @@ namespace jalnemex.SimpleJSON
             SetData(value, kind);
         }
 
-        public override string Value
-        {
-            get { return _value ?? ""; }
-            set { SetData(value, JSONKind.String); }
-        }
+        public override string Value { get { return _value ?? ""; } }
 
         internal override void SetData(string text, JSONKind kind)
         {

@@ -10,11 +10,9 @@ namespace jalnemex.SimpleJSON
         internal static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
         public virtual JSONNode this[string key] { get { return null; } set { } }
-        public virtual JSONNode this[int index] { get { return null; } set { } }
-        public virtual string Value { get { return ""; } set { SetData(value, JSONKind.String); } }
+        public virtual string Value { get { return ""; } }
         public virtual int Count { get { return 0; } }
         public virtual IEnumerable<JSONNode> Childs { get { yield break; } }
-        public virtual IEnumerable<string> Keys { get { yield break; } }
 
         /// <summary>Adds under a key (an object) or at the end (an array, or a null key).</summary>
         public virtual void Add(string key, JSONNode item) { }
@@ -25,7 +23,6 @@ namespace jalnemex.SimpleJSON
         public double AsDouble
         {
             get { double v; return double.TryParse(Value, NumberStyles.Float, Inv, out v) ? v : 0; }
-            set { SetNumber(value.ToString("R", Inv), !double.IsNaN(value) && !double.IsInfinity(value)); }
         }
         public float AsFloat
         {
@@ -43,7 +40,6 @@ namespace jalnemex.SimpleJSON
             set { SetData(value ? "true" : "false", JSONKind.Bool); }
         }
         public JSONArray AsArray { get { return this as JSONArray; } }
-        public JSONClass AsObject { get { return this as JSONClass; } }
 
         private void SetNumber(string text, bool finite)
         {
@@ -110,23 +106,13 @@ namespace jalnemex.SimpleJSON
             get { return _made != null ? _made[key] : new JSONLazyCreator(this, key); }
             set { Make(new JSONClass())[key] = value; }
         }
-        public override JSONNode this[int index]
-        {
-            get { return _made != null ? _made[index] : new JSONLazyCreator(this, null); }
-            set { Make(new JSONArray())[index] = value; }
-        }
-        public override string Value
-        {
-            get { return _made != null ? _made.Value : ""; }
-            set { base.Value = value; }
-        }
+        public override string Value { get { return _made != null ? _made.Value : ""; } }
         public override int Count { get { return _made != null ? _made.Count : 0; } }
         public override IEnumerable<JSONNode> Childs { get { return _made != null ? _made.Childs : base.Childs; } }
-        public override IEnumerable<string> Keys { get { return _made != null ? _made.Keys : base.Keys; } }
 
         public override void Add(string key, JSONNode item)
         {
-            Make(key == null ? new JSONArray() : (JSONNode)new JSONClass()).Add(key, item);
+            Make(new JSONClass()).Add(key, item);
         }
 
         internal override void SetData(string text, JSONKind kind)

@@ -7,7 +7,6 @@ namespace UnityEngine.UI
     {
         /// <summary>The cell every item is shown in; it gets ScrollCellIndex(index) when filled.</summary>
         public GameObject cellPrefab;
-        public int totalCount;
 
         private readonly List<GameObject> _cells = new List<GameObject>();
 
@@ -18,14 +17,12 @@ namespace UnityEngine.UI
             {
                 cell.SetActive(false);
             }
-            totalCount = 0;
         }
 
         /// <summary>Shows one cell for each index from startIndex up to itemCount, from the top.</summary>
         public void ClearAndRefillCellsWithStartIndexAndItemCount(int startIndex, int itemCount)
         {
             ClearCells();
-            totalCount = itemCount;
             for (int index = startIndex, i = 0; index < itemCount; index++, i++)
             {
                 if (i == _cells.Count)

@@ -1,4 +1,4 @@
-// Part of the plain Unity stand-in: assets (text, textures with real pixels, sprites, meshes, materials, clips) and Resources.
+// Part of the plain Unity stand-in: assets (text, textures with real pixels, sprites, meshes, materials) and Resources.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,7 +8,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly string _text;
-        public TextAsset() : this("") { }
         public TextAsset(string text) { _text = text ?? ""; }
         public string text => _text;
         public override string ToString() => _text;
@@ -68,8 +67,6 @@ namespace UnityEngine
         public Texture GetTexture(string property) => _textures.TryGetValue(property, out var t) ? t : null;
     }
 
-    public class AudioClip : Object { }
-
     public static class Resources
     {
         internal static readonly Dictionary<string, Object> Assets = new Dictionary<string, Object>();
@@ -94,7 +91,7 @@ namespace UnityEngine
 
         static bool IsArt(Type t) =>
             typeof(Texture).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null
-            || t == typeof(Sprite) || t == typeof(Mesh) || t == typeof(Material) || t == typeof(AudioClip);
+            || t == typeof(Sprite) || t == typeof(Mesh) || t == typeof(Material);
 
         static TextAsset ReadText(string path)
         {

@@ -1,5 +1,4 @@
 // Part of the plain Unity stand-in: Component, Behaviour, MonoBehaviour and coroutines.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -13,7 +12,6 @@ namespace UnityEngine
         public override string name { get => _go != null ? _go.name : base.name; set { if (_go != null) _go.name = value; else base.name = value; } }
         public string tag { get => _go.tag; set => _go.tag = value; }
         public T GetComponent<T>() => _go.GetComponent<T>();
-        public Component GetComponent(Type type) => _go.GetComponent(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => _go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => _go.GetComponentInParent<T>(includeInactive);

@@ -27,16 +27,14 @@ namespace UnityEngine
         }
     }
 
-    // Bounds come from a local box (size one unit unless set) carried through the transform.
+    // Bounds come from a one-unit local box carried through the transform.
     public class Renderer : Component
     {
         [SerializeField] bool m_Enabled = true;
-        [SerializeField] Bounds m_LocalBounds = new Bounds(Vector3.zero, Vector3.one);
         [SerializeField] Material m_Material;
         bool _ownMaterial;
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public Bounds localBounds { get => m_LocalBounds; set => m_LocalBounds = value; }
-        public Bounds bounds => Engine.WorldBounds(transform, m_LocalBounds);
+        public Bounds bounds => Engine.WorldBounds(transform, new Bounds(Vector3.zero, Vector3.one));
         public Material sharedMaterial { get => m_Material; set { m_Material = value; _ownMaterial = false; } }
         // Like Unity: the first read gives this renderer its own copy of the shared material.
         public Material material
@@ -52,9 +50,7 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        [SerializeField] Sprite m_Sprite;
         [SerializeField] Color m_Color = Color.white;
-        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
         public Color color { get => m_Color; set => m_Color = value; }
     }
 
@@ -68,14 +64,11 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         [SerializeField] string m_Text = "";
-        [SerializeField] Color m_Color = Color.white;
         public string text { get => m_Text; set => m_Text = value; }
-        public Color color { get => m_Color; set => m_Color = value; }
     }
 
     public class AudioSource : Behaviour
     {
-        [SerializeField] AudioClip m_Clip;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
@@ -108,7 +101,6 @@ namespace UnityEngine
         public Collider2D collider { get; set; }
         public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
         public GameObject gameObject => collider != null ? collider.gameObject : null;
-        public Transform transform => collider != null ? collider.transform : null;
         public ContactPoint2D[] contacts { get; set; } = new ContactPoint2D[0];
     }
 
@@ -120,8 +112,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Vector2 point { get; set; }
-        public Collider2D collider { get; set; }
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D

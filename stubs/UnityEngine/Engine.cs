@@ -14,7 +14,6 @@ namespace UnityEngine
         static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
         static readonly List<Coroutine> Coroutines = new List<Coroutine>();
         static readonly List<Object> Pending = new List<Object>();
-        static readonly List<(Object obj, float at)> Timed = new List<(Object, float)>();
         internal static readonly List<Exception> Errors = new List<Exception>();
         internal static bool InFrame;
         internal static Action AfterFrame;   // a scene load asked for during a frame
@@ -45,26 +44,28 @@ namespace UnityEngine
         internal static void Reset()
         {
             foreach (var go in Objects) { go._destroyed = true; foreach (var c in go._components) c._destroyed = true; }
-            Objects.Clear(); Behaviours.Clear(); Coroutines.Clear(); Pending.Clear(); Timed.Clear(); Errors.Clear();
+            Objects.Clear(); Behaviours.Clear(); Coroutines.Clear(); Pending.Clear(); Errors.Clear();
             InFrame = false; AfterFrame = null; _fixedAccum = 0f;
         }
 
         // ---- messages ----
 
-        static readonly Dictionary<(Type, string), MethodInfo> MessageCache = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string), List<MethodInfo>> MessageCache = new Dictionary<(Type, string), List<MethodInfo>>();
 
-        static MethodInfo Message(Type type, string name)
+        // The script's methods of that name with at most one parameter, the most derived first.
+        static List<MethodInfo> Messages(Type type, string name)
         {
-            if (MessageCache.TryGetValue((type, name), out var m)) return m;
-            for (var t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            if (MessageCache.TryGetValue((type, name), out var ms)) return ms;
+            ms = new List<MethodInfo>();
+            for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (var mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (mi.Name == name && mi.GetParameters().Length == 0) { m = mi; break; }
-            return MessageCache[(type, name)] = m;
+                    if (mi.Name == name && mi.GetParameters().Length <= 1) ms.Add(mi);
+            return MessageCache[(type, name)] = ms;
         }
 
         internal static void Call(MonoBehaviour b, string name)
         {
-            var m = Message(b.GetType(), name);
+            var m = Messages(b.GetType(), name).Find(mi => mi.GetParameters().Length == 0);
             if (m != null) Invoke(b, m, null);
         }
 
@@ -91,14 +92,12 @@ namespace UnityEngine
                 {
                     if (!(c is MonoBehaviour b) || b._destroyed) continue;
                     MethodInfo zero = null, one = null;
-                    for (var t = b.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                        foreach (var mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        {
-                            if (mi.Name != name) continue;
-                            var ps = mi.GetParameters();
-                            if (ps.Length == 0 && zero == null) zero = mi;
-                            else if (ps.Length == 1 && one == null && (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value))) one = mi;
-                        }
+                    foreach (var mi in Messages(b.GetType(), name))
+                    {
+                        var ps = mi.GetParameters();
+                        if (ps.Length == 0 && zero == null) zero = mi;
+                        else if (ps.Length == 1 && one == null && (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value))) one = mi;
+                    }
                     if (one != null) { received = true; Invoke(b, one, new[] { value }); }
                     else if (zero != null) { received = true; Invoke(b, zero, null); }
                 }
@@ -136,14 +135,14 @@ namespace UnityEngine
                 if (go.IsLive && child.gameObject._activeSelf) Activate(child.gameObject);
         }
 
+        // Stops the coroutines of every script on it and below, also of disabled ones, as Unity does.
         internal static void Deactivate(GameObject go, bool messages)
         {
             foreach (var c in go._components.ToArray())
-                if (c is MonoBehaviour b && b._onEnabled)
+                if (c is MonoBehaviour b)
                 {
-                    b._onEnabled = false;
                     StopCoroutines(b);
-                    if (messages) Call(b, "OnDisable");
+                    Disable(b, messages);
                 }
             foreach (var child in go.transform._children.ToArray())
                 if (child.gameObject._activeSelf) Deactivate(child.gameObject, messages);
@@ -153,7 +152,14 @@ namespace UnityEngine
         {
             if (b._go == null || !b._go.IsLive || b._destroyed) return;
             if (b.enabled) Wake(b);
-            else if (b._onEnabled) { b._onEnabled = false; Call(b, "OnDisable"); }
+            else Disable(b, true);
+        }
+
+        static void Disable(MonoBehaviour b, bool message)
+        {
+            if (!b._onEnabled) return;
+            b._onEnabled = false;
+            if (message) Call(b, "OnDisable");
         }
 
         internal static void SetInScene(GameObject go, bool inScene)
@@ -222,10 +228,10 @@ namespace UnityEngine
 
         static bool Running(MonoBehaviour b) => b._onEnabled && !b._destroyed;
 
-        static void ForRunning(string message, bool needStarted)
+        static void ForRunning(string message)
         {
             foreach (var b in Behaviours.ToArray())
-                if (Running(b) && (!needStarted || b._started)) Call(b, message);
+                if (Running(b) && b._started) Call(b, message);
         }
 
         internal static void Step(float seconds)
@@ -247,16 +253,14 @@ namespace UnityEngine
                 while (Time.fixedDeltaTime > 0f && _fixedAccum >= Time.fixedDeltaTime)
                 {
                     _fixedAccum -= Time.fixedDeltaTime;
-                    ForRunning("FixedUpdate", true);
+                    ForRunning("FixedUpdate");
                 }
                 Time._inFixed = false;
 
-                ForRunning("Update", true);
+                ForRunning("Update");
                 ResumeCoroutines();
-                ForRunning("LateUpdate", true);
+                ForRunning("LateUpdate");
 
-                for (int i = Timed.Count - 1; i >= 0; i--)
-                    if (Timed[i].at <= Time.time) { var o = Timed[i].obj; Timed.RemoveAt(i); Destroy(o, 0f); }
                 while (Pending.Count > 0)
                 {
                     var list = Pending.ToArray();
@@ -322,25 +326,24 @@ namespace UnityEngine
             {
                 if (co._done) continue;
                 if (co._owner._destroyed || !co._owner._go.IsLive) { co._done = true; continue; }
-                bool ready;
-                switch (co._wait)
-                {
-                    case WaitForSeconds _: ready = Time.time >= co._until; break;
-                    case Coroutine other: ready = other._done; break;
-                    default: ready = Time.frameCount > co._frame; break;
-                }
-                if (ready) Advance(co);
+                // A wait already due when it was yielded still resumes at the earliest in the next frame, as in Unity.
+                if (Time.frameCount > co._frame && co._wait switch
+                    {
+                        WaitForSeconds _ => Time.time >= co._until,
+                        Coroutine other => other._done,
+                        _ => true
+                    })
+                    Advance(co);
             }
             Coroutines.RemoveAll(c => c._done);
         }
 
         // ---- destruction ----
 
-        internal static void Destroy(Object obj, float t)
+        internal static void Destroy(Object obj)
         {
-            if (obj is null || obj._destroyed) return;
-            if (t > 0f) Timed.Add((obj, Time.time + t));
-            else if (!Pending.Contains(obj)) Pending.Add(obj);
+            if (obj is null || obj._destroyed || Pending.Contains(obj)) return;
+            Pending.Add(obj);
         }
 
         internal static void DestroyNow(Object obj)
@@ -362,7 +365,7 @@ namespace UnityEngine
                 case Component c:
                     if (c is MonoBehaviour b)
                     {
-                        if (b._onEnabled) { b._onEnabled = false; Call(b, "OnDisable"); }
+                        Disable(b, true);
                         if (b._awoken) Call(b, "OnDestroy");
                         StopCoroutines(b);
                         Behaviours.Remove(b);
@@ -390,7 +393,7 @@ namespace UnityEngine
             foreach (var c in go._components)
             {
                 c._destroyed = true;
-                if (c is MonoBehaviour b) { StopCoroutines(b); Behaviours.Remove(b); }
+                if (c is MonoBehaviour b) Behaviours.Remove(b);
             }
             foreach (var child in go.transform._children) MarkDestroyed(child.gameObject);
         }
@@ -405,8 +408,8 @@ namespace UnityEngine
 
         // ---- Instantiate: copies serialized fields as Unity's serializer does ----
 
-        // With a parent the copy keeps the original's local pose under it; without, its world pose (or the one given).
-        internal static Object Clone(Object original, Transform parent, (Vector3 pos, Quaternion rot)? pose)
+        // The copy is a root with the original's world pose (or the one given).
+        internal static Object Clone(Object original, (Vector3 pos, Quaternion rot)? pose)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             var srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -423,15 +426,10 @@ namespace UnityEngine
             foreach (var (s, d) in pairs) CopyFields(s, d, map, 0);
             root.name = srcGo.name + "(Clone)";
 
-            var st = srcGo.transform;
-            var rt = root.transform;
-            Vector3 wp = st.position;
-            Quaternion wr = st.rotation;
-            if (parent != null) { rt._parent = parent; parent._children.Add(rt); }
-            if (pose.HasValue) { rt.position = pose.Value.pos; rt.rotation = pose.Value.rot; }
-            else if (parent != null) { rt.localPosition = st.localPosition; rt.localRotation = st.localRotation; }
-            else { rt.position = wp; rt.rotation = wr; }
-            SetInScene(root, parent == null || parent.gameObject._inScene);
+            var (pos, rot) = pose ?? (srcGo.transform.position, srcGo.transform.rotation);
+            root.transform.position = pos;
+            root.transform.rotation = rot;
+            SetInScene(root, true);
             if (root.IsLive) Activate(root);
             return original is GameObject ? root : (Object)map[original];
         }
@@ -489,11 +487,6 @@ namespace UnityEngine
         static bool IsPlainClass(Type t) => !t.IsValueType && !t.IsAbstract && t != typeof(string) && !t.IsArray && !IsList(t)
                                             && !typeof(Object).IsAssignableFrom(t) && IsSerializable(t);
 
-        internal static object NewInstance(Type t) =>
-            t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                ? Activator.CreateInstance(t, true)
-                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
-
         // Serialized fields are never null in Unity: strings, arrays, lists and [Serializable] classes get empty values.
         internal static object NewDefault(Type t, int depth)
         {
@@ -502,7 +495,7 @@ namespace UnityEngine
             if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
             if (IsList(t)) return Activator.CreateInstance(t);
             if (!IsPlainClass(t)) return null;
-            var o = NewInstance(t);
+            var o = Activator.CreateInstance(t, true);
             FillDefaults(o, depth + 1);
             return o;
         }
@@ -519,22 +512,12 @@ namespace UnityEngine
                 f.SetValue(dst, CopyValue(f.GetValue(src), f.FieldType, map, depth));
         }
 
-        static readonly Dictionary<Type, bool> PlainStructs = new Dictionary<Type, bool>();
-        static bool IsPlainStruct(Type t)
-        {
-            if (PlainStructs.TryGetValue(t, out var r)) return r;
-            r = true;
-            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                if (!f.FieldType.IsPrimitive && !f.FieldType.IsEnum && !(f.FieldType.IsValueType && IsPlainStruct(f.FieldType))) r = false;
-            return PlainStructs[t] = r;
-        }
-
         static object CopyValue(object v, Type declared, Dictionary<object, object> map, int depth)
         {
             if (v == null) return declared.IsValueType ? null : NewDefault(declared, depth);
             if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
             var t = v.GetType();
-            if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType && IsPlainStruct(t)) return v;
+            if (t.IsPrimitive || t.IsEnum || v is string) return v;
             if (v is Events.UnityEventBase) return Activator.CreateInstance(t, true);   // run-time listeners stay behind, as in Unity
             if (t.IsArray)
             {
@@ -552,7 +535,7 @@ namespace UnityEngine
                 return r;
             }
             if (depth > 10) return t.IsValueType ? v : null;
-            var copy = NewInstance(t);
+            var copy = Activator.CreateInstance(t, true);
             CopyFields(v, copy, map, depth + 1);
             return copy;
         }

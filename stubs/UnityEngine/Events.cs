@@ -12,7 +12,6 @@ namespace UnityEngine.Events
     {
         internal readonly List<Delegate> _calls = new List<Delegate>();
 
-        public void RemoveAllListeners() => _calls.Clear();
         protected void Add(Delegate d) { if (d != null) _calls.Add(d); }
         protected void Remove(Delegate d) => _calls.Remove(d);
     }
@@ -32,7 +31,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0)
         {
             foreach (var d in _calls.ToArray()) ((UnityAction<T0>)d)(arg0);

@@ -12,12 +12,7 @@ namespace UnityEngine
         internal bool _keepOnLoad;
         string _tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool withTransform)
         {
             this.name = name;
@@ -26,7 +21,6 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)_components[0];
-        public GameObject gameObject => this;
         public string tag { get => _tag; set => _tag = value ?? "Untagged"; }
         public int layer { get; set; }
         public bool activeSelf => _activeSelf;
@@ -83,7 +77,6 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
             Engine.SendMessage(this, methodName, value, options);
-        public void SendMessage(string methodName, SendMessageOptions options) => Engine.SendMessage(this, methodName, null, options);
 
         public static GameObject Find(string name) => Engine.Find(name);
         public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);

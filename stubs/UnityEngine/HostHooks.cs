@@ -57,8 +57,8 @@ namespace UnityEngine
 
         // One frame: Time advances (deltaTime = seconds * timeScale); Start for components not started yet;
         // FixedUpdate once per fixedDeltaTime of scaled time passed; Update; coroutines (yield null,
-        // WaitForSeconds in scaled time, nested routines); LateUpdate; the frame's Destroy calls
-        // (and delayed ones now due); a scene load asked for during the frame.
+        // WaitForSeconds in scaled time, nested routines; none resumes in the frame it yielded);
+        // LateUpdate; the frame's Destroy calls; a scene load asked for during the frame.
         public static void Step(float seconds = 1f / 60f) => Engine.Step(seconds);
 
         // Back to the state at process start: every object and registration gone, Time, PlayerPrefs cache,

@@ -12,7 +12,6 @@ namespace UnityEngine
         string _name = "";
 
         public virtual string name { get => _name; set => _name = value ?? ""; }
-        public int GetInstanceID() => _id;
         public override string ToString() => $"{name} ({GetType().FullName})";
         public override int GetHashCode() => _id;
         public override bool Equals(object other) => ReferenceEquals(this, other) || (other == null && _destroyed);
@@ -25,14 +24,12 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Engine.Clone(original, null, (position, rotation));
+            (T)Engine.Clone(original, (position, rotation));
 
-        public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
+        public static void Destroy(Object obj) => Engine.Destroy(obj);
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target) => Engine.KeepOnLoad(target);
     }

@@ -61,7 +61,6 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static Dictionary<string, object> _prefs;
-        static string _file;
 
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
 
@@ -69,9 +68,8 @@ namespace UnityEngine
         {
             get
             {
+                if (_prefs != null) return _prefs;
                 var file = FilePath;
-                if (_prefs != null && _file == file) return _prefs;
-                _file = file;
                 _prefs = new Dictionary<string, object>();
                 if (System.IO.File.Exists(file) && JsonNode.Parse(System.IO.File.ReadAllText(file)) is JsonObject o)
                     foreach (var kv in o)
@@ -87,7 +85,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void Reset() { _prefs = null; _file = null; }
+        internal static void Reset() => _prefs = null;
 
         public static void Save()
         {
@@ -159,7 +157,7 @@ namespace UnityEngine
                 foreach (var item in items) l.Add(item);
                 return l;
             }
-            var obj = current ?? Engine.NewInstance(t);
+            var obj = current ?? Activator.CreateInstance(t, true);
             Fill(obj, n as JsonObject);
             return obj;
         }
@@ -187,18 +185,12 @@ namespace UnityEngine
             foreach (var m in _class.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 if (m.Name == name && m.GetParameters().Length == argCount) return m;
             return (MemberInfo)_class.GetProperty(name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
-                   ?? _class.GetField(name, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
                    ?? throw new Exception($"java.lang.NoSuchMethodError: {_class.Name}.{name}");
         }
 
         public void CallStatic(string methodName, params object[] args) => ((MethodInfo)Member(methodName, args.Length)).Invoke(null, args);
         public T CallStatic<T>(string methodName, params object[] args) => (T)((MethodInfo)Member(methodName, args.Length)).Invoke(null, args);
-        public T GetStatic<T>(string fieldName) => Member(fieldName, -1) switch
-        {
-            PropertyInfo p => (T)p.GetValue(null),
-            FieldInfo f => (T)f.GetValue(null),
-            _ => default
-        };
+        public T GetStatic<T>(string fieldName) => (T)((PropertyInfo)Member(fieldName, -1)).GetValue(null);
     }
 
     public class AndroidJavaClass : AndroidJavaObject

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static GameScene;
 
 public class GarageTests
 {
@@ -204,99 +205,80 @@ public class GarageTests
         var screen = UIManager.GetScreen(GameScreenType.Garage).gameObject;
         GameObject Part(string name)
         {
-            var part = Go(screen, name);
+            var part = Child(screen, name);
             part.SetActive(false);
             return part;
         }
 
         var vehicle = Prefab("Prefabs/UI/Garage/Vehicle2D");
-        var flag = Go(vehicle, "Flag", typeof(GarageCharFlagBehaviour));
-        Add<GarageVehicle2D>(vehicle, "_character", vehicle.AddComponent<Image>(), "_flag", flag.AddComponent<Image>(), "_flagText", C<Text>(flag, "Text"));
+        var flag = Child(vehicle, "Flag", typeof(GarageCharFlagBehaviour));
+        Add<GarageVehicle2D>(vehicle, "_character", vehicle.AddComponent<Image>(), "_flag", flag.AddComponent<Image>(), "_flagText", Child(flag, "Text").AddComponent<Text>());
         var item = Prefab("Prefabs/UI/Garage_Character");
         item.AddComponent<Toggle>();
-        Add<Garage_CharacterBehaviour>(item, "_garageCharacter2D", Add<Garage_Character2D>(Go(item, "Character2D"), "_2D", vehicle),
+        Add<Garage_CharacterBehaviour>(item, "_garageCharacter2D", Add<Garage_Character2D>(Child(item, "Character2D"), "_2D", vehicle),
             "ClickIndexDelegate", item.AddComponent<UIClickIndexDelegate>());
 
         g.Carousel = Part("Carousel");
-        var view = Go(g.Carousel, "ScrollView", typeof(ScrollRect), typeof(ScrollViewController));
+        var view = Child(g.Carousel, "ScrollView", typeof(ScrollRect), typeof(ScrollViewController));
         ((RectTransform)view.transform).sizeDelta = new Vector2(800, 400);
-        var viewport = Go(view, "Viewport");
+        var viewport = Child(view, "Viewport");
         viewport.transform.localPosition = new Vector3(-400, 0, 0);   // the left edge, where Unity anchors the content
-        g.Content = Go(viewport, "Content", typeof(RectTransform), typeof(ToggleGroup)).transform;
-        g.Left = C<Button>(g.Carousel, "Left");
-        g.Right = C<Button>(g.Carousel, "Right");
+        g.Content = Child(viewport, "Content", typeof(RectTransform), typeof(ToggleGroup)).transform;
+        g.Left = Child(g.Carousel, "Left").AddComponent<Button>();
+        g.Right = Child(g.Carousel, "Right").AddComponent<Button>();
         Add<Garage_CharacterScrollView>(g.Carousel, "_container", g.Content, "_contentRectTransform", g.Content, "_scrollRectTransform", view.transform,
             "_scrollRect", view.GetComponent<ScrollRect>(), "_scrollViewController", view.GetComponent<ScrollViewController>(), "_leftButton", g.Left, "_rightButton", g.Right);
-        g.BuyBike = Go(screen, "BuyBike", typeof(UnlockEffectBehaviour));
+        g.BuyBike = Child(screen, "BuyBike", typeof(UnlockEffectBehaviour));
         g.BuyBike.SetActive(false);
 
         foreach (var name in new[] { "Rookie", "Racer", "Gretel" })
         {
             var bike = Prefab("Bikes/Garage/" + name, typeof(RectTransform));
             foreach (var part in new[] { CustomizableType.Bike, CustomizableType.Rims })
-                Add<MaterialSwapperBehaviour>(Go(bike, part.ToString(), typeof(Renderer), typeof(MeshFilter)), "customizableType", part);
+                Add<MaterialSwapperBehaviour>(Child(bike, part.ToString(), typeof(Renderer), typeof(MeshFilter)), "customizableType", part);
         }
-        Mesh Rim(string name) => Go(Prefab("Bikes/Rims/" + name), name + "_LOD0", typeof(MeshFilter)).GetComponent<MeshFilter>().sharedMesh = new Mesh();
+        Mesh Rim(string name) => Child(Prefab("Bikes/Rims/" + name), name + "_LOD0", typeof(MeshFilter)).GetComponent<MeshFilter>().sharedMesh = new Mesh();
         g.Spoke = Rim("Spoke");
         g.Disc = Rim("Disc");
         HostHooks.RegisterAsset("Bikes/Decals/Stripes", new Texture2D(8, 8));
 
         g.Display = Part("Display");
         g.Designer = g.Display.AddComponent<CharacterDesignSetterBehaviour>();
-        var rig = Go(g.Display, "CameraRig");
-        g.CamY = Go(rig, "Y").transform;
-        var camX = Go(g.CamY.gameObject, "X").transform;
-        g.CamZ = Go(camX.gameObject, "Z").transform;
+        var rig = Child(g.Display, "CameraRig");
+        g.CamY = Child(rig, "Y").transform;
+        var camX = Child(g.CamY.gameObject, "X").transform;
+        g.CamZ = Child(camX.gameObject, "Z").transform;
         g.Drag = Add<GarageCameraBehaviour>(rig, "cameraY", g.CamY, "cameraX", camX);
-        var platform = Go(g.Display, "Platform").transform;
+        var platform = Child(g.Display, "Platform").transform;
         platform.localPosition = new Vector3(0, -100, 0);
         Add<BikeDisplayPanelBehaviour>(g.Display, "_platform", platform, "_designSetter", g.Designer, "_cameraBehaviour",
             Add<BikeDisplayGarageCameraBehaviour>(rig, "_bikeCameraY", g.CamY, "_bikeCameraX", camX, "_bikeCameraZ", g.CamZ, "_garageCameraBehaviour", g.Drag));
 
         var bar = Prefab("Prefabs/UI/Garage/SelectionBar", typeof(Image));
-        var buttons = Go(bar, "Buttons");
-        var pricePanel = Go(bar, "PricePanel");
-        var picker = C<Image>(bar, "Picker");
-        Add<SelectionBarBehaviour>(bar, "_selectionImage", C<Image>(Go(bar, "Frame"), "Image"), "_btn", bar.AddComponent<Toggle>(),
+        var buttons = Child(bar, "Buttons");
+        var pricePanel = Child(bar, "PricePanel");
+        var picker = Child(bar, "Picker").AddComponent<Image>();
+        Add<SelectionBarBehaviour>(bar, "_selectionImage", Child(Child(bar, "Frame"), "Image").AddComponent<Image>(), "_btn", bar.AddComponent<Toggle>(),
             "_colorPicker", Add<ColorPickerHandlerBehaviour>(picker.gameObject, "_colors", new Color[6], "_image", picker),
-            "_btnPanel", Add<CustomizationButtonPannelBehaviour>(buttons, "_buyButton", C<Button>(Go(buttons, "Buy"), "Button"),
-                "_setButton", C<Button>(Go(buttons, "Set"), "Button"), "_priceTxt", C<Text>(buttons, "Price")),
-            "_priceText", C<Text>(pricePanel, "Price"), "_coin", C<Image>(pricePanel, "Coin"), "_panelImage", pricePanel.transform,
-            "_textColors", new[] { Color.white }, "_selectedImage", C<Image>(bar, "Selected"));
+            "_btnPanel", Add<CustomizationButtonPannelBehaviour>(buttons, "_buyButton", Child(Child(buttons, "Buy"), "Button").AddComponent<Button>(),
+                "_setButton", Child(Child(buttons, "Set"), "Button").AddComponent<Button>(), "_priceTxt", Child(buttons, "Price").AddComponent<Text>()),
+            "_priceText", Child(pricePanel, "Price").AddComponent<Text>(), "_coin", Child(pricePanel, "Coin").AddComponent<Image>(), "_panelImage", pricePanel.transform,
+            "_textColors", new[] { Color.white }, "_selectedImage", Child(bar, "Selected").AddComponent<Image>());
         var row = Prefab("Prefabs/UI/Garage/VisualRow");
-        var bars = Go(row, "Bars", typeof(RectTransform), typeof(ToggleGroup));
+        var bars = Child(row, "Bars", typeof(RectTransform), typeof(ToggleGroup));
         Add<VisualCustGridBehaviour>(row, "_container", bars.transform, "_toggleGroup", bars.GetComponent<ToggleGroup>(), "_selectionBar", bar);
         var title = Prefab("Prefabs/UI/Garage/VisualTitle");
         Add<VisualCustTitleRow>(title, "_title", title.AddComponent<Text>());
         g.Panel = Part("Customization");
-        g.Visual = Add<VisualPanelBehaviour>(g.Panel, "_designSetter", g.Designer, "_container", Go(g.Panel, "Rows").transform, "_rowPrefab", row, "_rowTitlePrefab", title);
+        g.Visual = Add<VisualPanelBehaviour>(g.Panel, "_designSetter", g.Designer, "_container", Child(g.Panel, "Rows").transform, "_rowPrefab", row, "_rowTitlePrefab", title);
 
         g.Stars = Part("Stars");
-        C<Text>(Go(Go(g.Stars, "StarsBasePanel"), "StarsPanel"), "StarsCount");
+        Child(Child(Child(g.Stars, "StarsBasePanel"), "StarsPanel"), "StarsCount").AddComponent<Text>();
         g.Stars.AddComponent<GarageStarsBehaviour>();
 
         UIManager.SwitchScreen(GameScreenType.Garage);
         return g;
     }
-
-    private static GameObject Prefab(string path, params Type[] components)
-    {
-        var prefab = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
-        HostHooks.RegisterAsset(path, prefab);
-        foreach (var type in components)
-            prefab.AddComponent(type);
-        return prefab;
-    }
-
-    private static GameObject Go(GameObject parent, string name, params Type[] components)
-    {
-        var go = GameScene.Child(parent, name);
-        foreach (var type in components)
-            go.AddComponent(type);
-        return go;
-    }
-
-    private static T C<T>(GameObject parent, string name) where T : Component => Go(parent, name).AddComponent<T>();
 
     private static T Add<T>(GameObject go, params object[] fields) where T : Component
     {

@@ -8,14 +8,6 @@ using static RaceTests;
 
 public class LevelObjectTests
 {
-    private static GameObject Emitter(string name)
-    {
-        var emitter = new GameObject(name);
-        emitter.AddComponent<ParticleSystem>();
-        HostHooks.RegisterAsset("Particles/" + name, emitter);
-        return emitter;
-    }
-
     /// <summary>Level 1's location (dirt and smoke emitters, a setting a track zone told by its emission rate) and a bike with wheels and dirt.</summary>
     private static void DirtBike(GameObject level)
     {
@@ -27,7 +19,8 @@ public class LevelObjectTests
             zone.dirtSettings.Disabled = rate == 3f;
             location.TrackZones.Add(zone);
         }
-        (location.DirtFront, location.DirtRear, location.SmokeFront, location.SmokeRear) = (Emitter("DirtFront"), Emitter("DirtRear"), Emitter("SmokeFront"), Emitter("SmokeRear"));
+        var e = new[] { "DirtFront", "DirtRear", "SmokeFront", "SmokeRear" }.Select(name => GameScene.Prefab("Particles/" + name, typeof(ParticleSystem))).ToArray();
+        (location.DirtFront, location.DirtRear, location.SmokeFront, location.SmokeRear) = (e[0], e[1], e[2], e[3]);
         HostHooks.RegisterAsset("Locations/" + Regular("1").GetLocation(), location);
 
         var bike = level.transform.Find("Bike").gameObject;
@@ -43,16 +36,16 @@ public class LevelObjectTests
             trigger.AddComponent<BikeWheelEntityTrigger>();
         }
         (dirt.WheelFrontTransform, dirt.WheelRearTransform) = (bike.transform.Find("WheelFront"), bike.transform.Find("WheelRear"));
-        Zone(level, "Mud", "MudZone");
-        Zone(level, "Lake", "WaterZone");
-        Zone(level, "Jump", "Ramp", false);
+        GameScene.Trigger(level, "Mud", "MudZone", 50);
+        GameScene.Trigger(level, "Lake", "WaterZone", 50);
+        GameScene.Trigger(level, "Jump", "Ramp", 50, false);
     }
 
     [Fact]
     public void Dirt_takes_the_zone_of_each_wheel_moves_to_its_contacts_and_stops_on_reset_and_is_off_without_HD()
     {
         TestGame.Fresh();
-        Race(Regular("1"), DirtBike);
+        GameScene.StartRace(Regular("1"), build: DirtBike);
         var bike = GameManager.Player.transform;
         ParticleSystem[] Emitters(string pool) => bike.Find("Smoke").Cast<Transform>().Where(t => t.name.StartsWith(pool)).Select(t => t.GetComponent<ParticleSystem>()).ToArray();
         bool Plays(string pool, float rate) => Emitters(pool).Any(p => p.isPlaying && p.emission.rateOverDistance == rate);
@@ -104,7 +97,7 @@ public class LevelObjectTests
     {
         TestGame.Fresh();
         var saved = new Dictionary<string, string>();
-        Race(Regular("1"), level =>
+        GameScene.StartRace(Regular("1"), build: level =>
         {
             var puddle = GameScene.Child(level, "PuddleZone");
             GameScene.Child(puddle, "Puddle");
@@ -114,10 +107,12 @@ public class LevelObjectTests
             wind.transform.localRotation = Quaternion.Euler(0, 0, 30);
             wind.transform.localScale = new Vector3(1, 2, 1);
             var pad = GameScene.Child(level, "SpringPad");
-            GameScene.Child(pad, "Spring").AddComponent<SpringBehaviour>();
+            GameScene.Child(pad, "Spring", typeof(SpringBehaviour));
+            var spring = pad.AddComponent<PSSpring>();
+            spring.force = 400;
             var swing = GameScene.Child(level, "SwingZone");
             swing.layer = 5;
-            var start = Zone(level, "StartBoost", "Untagged", true, 0).gameObject;
+            var start = GameScene.Trigger(level, "StartBoost", "Untagged", 0).gameObject;
             start.AddComponent<PSStart>();
 
             foreach (var (kind, hinges) in new[] { ("SwingPlatformHorizontal", new[] { "HingeTopLeft", "HingeTopRight" }), ("SwingPlatformRadial", new string[0]) })
@@ -134,11 +129,11 @@ public class LevelObjectTests
                 platform.AddComponent<SwingBehaviour>();
             }
 
-            foreach (var part in new ISaveable[] { puddle.AddComponent<PSPuddle>(), wind.AddComponent<PSWindView>(), pad.AddComponent<PSSpring>(), swing.AddComponent<PSSwing>() })
+            foreach (var part in new ISaveable[] { puddle.AddComponent<PSPuddle>(), wind.AddComponent<PSWindView>(), spring, swing.AddComponent<PSSwing>() })
                 saved[part.GetType().Name] = part.Save().ToString();
+            spring.force = 0;
             HostHooks.SetField(swing.GetComponent<PSSwing>(), "platformCollider", GameScene.Child(swing, "Platform").AddComponent<Collider2D>());
-            saved["PSSpring"] = "{\"force\":400}";
-        }, level =>
+        }, loaded: level =>
         {
             foreach (var part in level.GetComponentsInChildren<ISaveable>())
                 part.Load(JSON.Parse(saved[part.GetType().Name]));
@@ -180,7 +175,7 @@ public class LevelObjectTests
     public void The_crate_drops_then_reveals_with_its_sounds_and_shows_the_race_coins()
     {
         TestGame.Fresh();
-        TestGame.StartRace(Regular("1"));
+        GameScene.StartRace(Regular("1"));
         HostHooks.Touch(new Vector2(Screen.width, 0));
         GameScene.Ride(2f);
         Finish();

@@ -25,46 +25,37 @@ public class OnlineTests
     [Fact]
     public void Backup_is_sent_when_due_or_forced_and_restored_only_on_a_fresh_install()
     {
-        GameServer.Clear();
         var data = TestGame.Fresh();
-        try
-        {
-            LevelData.Instance.GetLevels()["6"].Unlock();
-            LevelData.Instance.GetLevels()["6"].Save();
-            TrickData.Instance.GetTrickByIndex(1).SetLock(false);
-            TrickData.Instance.GetTrickByIndex(1).Save();
-            BikeData.Instance.GetBikeByID(1).BikeUpgrades.SetUpgradeLevel(0, 2);
-            HostHooks.Step();
-            TestGame.Restart(data + "b");
-            Assert.True(LevelData.Instance.GetLevels()["6"].IsLocked());
+        LevelData.Instance.GetLevels()["6"].Unlock();
+        LevelData.Instance.GetLevels()["6"].Save();
+        TrickData.Instance.GetTrickByIndex(1).SetLock(false);
+        TrickData.Instance.GetTrickByIndex(1).Save();
+        BikeData.Instance.GetBikeByID(1).BikeUpgrades.SetUpgradeLevel(0, 2);
+        HostHooks.Step();
+        TestGame.Restart(data + "b");
+        Assert.True(LevelData.Instance.GetLevels()["6"].IsLocked());
 
-            TestGame.Restart(data);
-            HostHooks.Step(301f);
-            TestGame.Restart(data + "c");
-            Assert.False(LevelData.Instance.GetLevels()["6"].IsLocked());
-            Assert.False(TrickData.Instance.GetTrickByIndex(1).IsLocked());
-            Assert.Equal(2, BikeData.Instance.GetBikeByID(1).BikeUpgrades.GetUpgradeLevel(0));
+        TestGame.Restart(data);
+        HostHooks.Step(301f);
+        TestGame.Restart(data + "c");
+        Assert.False(LevelData.Instance.GetLevels()["6"].IsLocked());
+        Assert.False(TrickData.Instance.GetTrickByIndex(1).IsLocked());
+        Assert.Equal(2, BikeData.Instance.GetBikeByID(1).BikeUpgrades.GetUpgradeLevel(0));
 
-            BikeData.Instance.GetBikeByID(1).BikeUpgrades.SetUpgradeLevel(0, 3);
-            BackupData.Instance.ForceBackup = true;
-            HostHooks.Step();
-            TestGame.Restart(data);
-            Assert.Equal(2, BikeData.Instance.GetBikeByID(1).BikeUpgrades.GetUpgradeLevel(0));
-            TestGame.Restart(data + "d");
-            Assert.Equal(3, BikeData.Instance.GetBikeByID(1).BikeUpgrades.GetUpgradeLevel(0));
-            Assert.Empty(HostHooks.Errors);
-        }
-        finally
-        {
-            GameServer.Clear();
-        }
+        BikeData.Instance.GetBikeByID(1).BikeUpgrades.SetUpgradeLevel(0, 3);
+        BackupData.Instance.ForceBackup = true;
+        HostHooks.Step();
+        TestGame.Restart(data);
+        Assert.Equal(2, BikeData.Instance.GetBikeByID(1).BikeUpgrades.GetUpgradeLevel(0));
+        TestGame.Restart(data + "d");
+        Assert.Equal(3, BikeData.Instance.GetBikeByID(1).BikeUpgrades.GetUpgradeLevel(0));
+        Assert.Empty(HostHooks.Errors);
     }
 
     [Fact]
     public void Facebook_button_and_social_commands_follow_the_log_in()
     {
         var data = TestGame.Fresh();
-        GameServer.Clear();
         GameManager.SaveGameMP();
         Assert.Null(GameManager.MpLastSaveGameName);
 
@@ -86,8 +77,13 @@ public class OnlineTests
         Assert.False(MultiplayerManager.HasFB);
         Assert.Equal("Log in", text.text);
 
-        foreach (var c in new[] { GameCommand.ShareFB, GameCommand.ShareFBNewTrackRecord, GameCommand.ShareFBNewCharacterUnlocked, GameCommand.InviteFBFriends, GameCommand.ShareTwitter })
+        foreach (var c in new[] { GameCommand.ShareFB, GameCommand.ShareFBNewTrackRecord, GameCommand.ShareFBNewCharacterUnlocked })
             GameManager.ExecuteCommand(c);
+        Assert.Equal("OpenURL: https://twitter.com/intent/tweet?text=I%27m%20racing%20bikes%21%20Can%20you%20beat%20my%20times%3F&url=https%3A%2F%2Fwww.facebook.com%2FBikeGamePage",
+            RaceTests.Logged(() => GameManager.ExecuteCommand(GameCommand.ShareTwitter)).Trim());
+        HostHooks.DebugBuild = true;
+        Assert.Contains("FB invite sent: True", RaceTests.Logged(() => GameManager.ExecuteCommand(GameCommand.InviteFBFriends)));
+        HostHooks.DebugBuild = false;
         Assert.Equal(0, DataManager.Coins);
         GameManager.ExecuteCommand(GameCommand.ShareToFacebookForFreeCoins);
         GameManager.ExecuteCommand(GameCommand.ShareToTwitterForFreeCoins);
@@ -101,7 +97,7 @@ public class OnlineTests
         GameManager.ExecuteCommand(GameCommand.SaveGameSP);
         Assert.Empty(GameManager.CommandQueue);
 
-        TestGame.StartRace(LevelData.Instance.GetLevels()["1"]);
+        GameScene.StartRace(LevelData.Instance.GetLevels()["1"]);
         GameScene.Ride(0.5f);
         GameManager.SaveGameMP();
         Assert.StartsWith("mp1_", GameManager.MpLastSaveGameName);
@@ -149,8 +145,7 @@ public class OnlineTests
         UIManager.SwitchScreen(GameScreenType.SpecialLevels);
         Click(go, "_raceButton");
         Assert.Same(level, LevelLineupManager.GetSelected());
-        Assert.True(UIManager.GetScreen(GameScreenType.Garage).gameObject.activeSelf);
-        Assert.False(UIManager.GetScreen(GameScreenType.SpecialLevels).gameObject.activeSelf);
+        Assert.True(RaceTests.Shown(GameScreenType.Garage) && !RaceTests.Shown(GameScreenType.SpecialLevels));
         Assert.Empty(HostHooks.Errors);
 
         TestGame.Restart(data);
@@ -160,8 +155,7 @@ public class OnlineTests
     /// <summary>The leaderboard screen as the editor holds it, awake: rows come from a registered cell prefab.</summary>
     private static SpecialLeaderboardMainBehaviour Leaderboards()
     {
-        var cell = new GameObject("Cell");
-        HostHooks.RegisterAsset("Cell", cell);
+        var cell = GameScene.Prefab("Cell");
         var entry = cell.AddComponent<SpecialLeaderboardEntryBehaviour>();
         HostHooks.SetField(cell.AddComponent<SpecialLeaderboardScrollIndexCallback>(), "_entryBehaviour", entry);
         HostHooks.SetField(entry, "_defaultPlayerImage", Default);
@@ -199,7 +193,6 @@ public class OnlineTests
     public void Special_leaderboard_shows_the_sample_list_then_the_servers_cached_for_a_minute()
     {
         TestGame.Fresh();
-        GameServer.Clear();
         var levels = LevelSpecialData.Instance.GetList().ToArray();
         var screen = Leaderboards();
         var main = screen.gameObject;

@@ -7,19 +7,6 @@ using Xunit;
 
 public class RaceTests
 {
-    /// <summary>TestGame.StartRace with what a job adds to the level prefab before it loads, and to the copy before its first frame.</summary>
-    internal static Transform Race(ILevelRecord record, Action<GameObject> build = null, Action<Transform> loaded = null)
-    {
-        LevelLineupManager.SetSelectedLevel(record);
-        build?.Invoke(GameScene.BuildLevel(record, 10));
-        LevelManager.LoadLevel(record);
-        loaded?.Invoke(Level);
-        TestGame.StepUntil(() => GameManager.AllReady);
-        GameManager.StartGame();
-        GameManager.ExecuteCommand(GameCommand.PauseOff);
-        return Level;
-    }
-
     internal static Transform Level => GameObject.Find("LevelContainer").transform;
     internal static LevelRecord Regular(string name) => LevelData.Instance.GetLevels()[name];
     internal static bool Playing(string sfx) => GameObject.Find("Sounds").transform.Find("Sfx/" + sfx).GetComponent<AudioSource>().isPlaying;
@@ -28,36 +15,41 @@ public class RaceTests
     internal static void Finish() => Hit(GameManager.EntityTrigger.transform, "OnTriggerEnter2D", "Finish");
     internal static void Reset() { GameManager.ExecuteCommand(GameCommand.Reset); HostHooks.Step(); }
 
-    internal static Collider2D Zone(GameObject level, string name, string tag, bool trigger = true, float x = 50)
+    /// <summary>What the action writes to the console.</summary>
+    internal static string Logged(Action run)
     {
-        var zone = GameScene.Child(level, name);
-        zone.tag = tag;
-        zone.transform.localPosition = new Vector3(x, 0, 0);
-        var collider = zone.AddComponent<Collider2D>();
-        collider.isTrigger = trigger;
-        return collider;
+        var log = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
+        try { run(); }
+        finally { Console.SetOut(console); }
+        return log.ToString();
     }
 
     [Fact]
-    public void Regular_race_unlocks_at_its_start_awards_once_moves_the_tutorial_only_on_its_level_and_KillLevel_saves_when_paused()
+    public void Regular_race_unlocks_at_its_start_awards_stars_and_coins_once_moves_the_tutorial_only_on_its_level_and_KillLevel_saves_when_paused()
     {
         var data = TestGame.Fresh();
-        TestGame.StartRace(Regular("3"));
+        GameScene.StartRace(Regular("3"));
         Assert.False(Regular("4").IsLocked() || Regular("b1").IsLocked());
         Finish();
         Finish();
         Assert.Equal(1, DataManager.RaceCount);
         Assert.Equal(1, TutorialData.CurrentTutorial);
 
-        TestGame.StartRace(Regular("1"));
-        Finish();
+        GameScene.StartRace(Regular("1"));
+        HostHooks.Touch(new Vector2(Screen.width, 0));
+        GameScene.Ride(10f);
+        Assert.True(GameManager.PlayerState.finished);
+        Assert.Equal(3, Regular("1").LevelCollected.BestStars);
+        Assert.Equal(10, DataManager.Coins);
         Assert.Equal(2, TutorialData.CurrentTutorial);
 
-        TestGame.StartRace(Regular("b1"));
+        GameScene.StartRace(Regular("b1"));
         Finish();
         Assert.Equal("b1", LevelData.Instance.LastSelectedButtonID);
 
-        TestGame.StartRace(Regular("20"));
+        GameScene.StartRace(Regular("20"));
         GameManager.ExecuteCommand(GameCommand.PauseOn);
         GameManager.ExecuteCommand(GameCommand.KillLevel);
         HostHooks.Step();
@@ -69,6 +61,8 @@ public class RaceTests
         TestGame.Restart(data);
         Assert.False(Regular("4").IsLocked() || Regular("b1").IsLocked());
         Assert.Equal(2, TutorialData.CurrentTutorial);
+        Assert.Equal(3, Regular("1").LevelCollected.BestStars);
+        Assert.Equal(3, DataManager.Stars);
         Assert.Empty(HostHooks.Errors);
     }
 
@@ -76,7 +70,7 @@ public class RaceTests
     public void Multiplayer_race_flags_the_rider_spends_restarts_and_finishes_without_awards()
     {
         TestGame.Fresh();
-        TestGame.StartRace(LevelData.Instance.GetMPLevelByName("mp1"));
+        GameScene.StartRace(LevelData.Instance.GetMPLevelByName("mp1"));
         Assert.Equal(Color.green, GameManager.PlayerRider.Find("RacerFlag/Flag").GetComponent<SpriteRenderer>().color);
         var restarts = GameManager.MultiPlayerRestarts;
         GameManager.ExecuteCommand(GameCommand.KillBike);
@@ -98,7 +92,7 @@ public class RaceTests
     {
         var data = TestGame.Fresh();
         var record = LevelSpecialData.Instance.GetLevel(0);
-        TestGame.StartRace(record);
+        GameScene.StartRace(record);
         var special = GameManager.GetSpecial();
         HostHooks.Touch(new Vector2(Screen.width, 0));
         GameScene.Ride(2f);
@@ -133,7 +127,7 @@ public class RaceTests
     public void A_crash_shows_and_counts_drowning_does_not_and_Reset_runs_its_second_step_the_next_frame()
     {
         TestGame.Fresh();
-        Race(Regular("1"), level => { Zone(level, "Rock", "Untagged", false); Zone(level, "Lake", "WaterZone"); });
+        GameScene.StartRace(Regular("1"), build: level => { GameScene.Trigger(level, "Rock", "Untagged", 50, false); GameScene.Trigger(level, "Lake", "WaterZone", 50); });
         var body = GameManager.Player.transform.Find("Triggers/Collider");
         var sparks = Level.Find("Crash(Clone)/sparks").GetComponent<SpriteRenderer>();
         Assert.False(sparks.enabled);
@@ -175,7 +169,7 @@ public class RaceTests
     public void Falling_below_the_level_kills_even_an_invincible_bike_flying_above_does_not_and_KillBike_always_kills()
     {
         TestGame.Fresh();
-        Race(Regular("1"), level => Zone(level, "Rock", "Untagged", false));
+        GameScene.StartRace(Regular("1"), build: level => GameScene.Trigger(level, "Rock", "Untagged", 50, false));
         BoostManager.ActivateBoost("invincibility", true);
         Hit(GameManager.Player.transform.Find("Triggers/Collider"), "OnTriggerEnter2D", "Rock");
         GameManager.Player.transform.position = new Vector3(50, 30, 0);
@@ -203,12 +197,12 @@ public class RaceTests
     public void The_crash_sequence_switches_the_glitch_and_its_end_or_a_death_zone_after_death_restarts()
     {
         TestGame.Fresh();
-        Race(Regular("1"), level =>
+        GameScene.StartRace(Regular("1"), build: level =>
         {
             var ragdoll = GameScene.Child(level.transform.Find("Bike").gameObject, "Ragdoll");
             ragdoll.AddComponent<Collider2D>().isTrigger = true;
             ragdoll.AddComponent<RagdollEntityTrigger>();
-            Zone(level, "Pit", "DeathZone");
+            GameScene.Trigger(level, "Pit", "DeathZone", 50);
         });
         var overlay = new GameObject("CrashOverlay");
         overlay.SetActive(false);
@@ -217,6 +211,7 @@ public class RaceTests
         overlay.SetActive(true);
         var glitch = Camera.main.GetComponent<GlitchEffect>();
         events.EnableGlitch(0);
+        events.EnableGlitch(7);
         Assert.False(glitch.enabled);
         events.EnableGlitch(1);
         events.EnableGlitch(7);
@@ -249,7 +244,7 @@ public class RaceTests
     public void Pause_stops_controls_timer_and_AI_animators_follow_it_bullet_time_restores_the_step_checkpoints_and_AI_finishes_count()
     {
         TestGame.Fresh();
-        Race(Regular("1"), level =>
+        GameScene.StartRace(Regular("1"), build: level =>
         {
             foreach (var name in new[] { "AI1", "AI2" })
             {
@@ -330,7 +325,7 @@ public class RaceTests
         GameManager.ExecuteCommand(GameCommand.ToggleSettingsHD);
         Assert.True(Shown(GameScreenType.PopupLoading) && SettingsManager.data.GetHD());
         Assert.Equal(2, QualitySettings.GetQualityLevel());
-        GameManager.ExecuteCommand(GameCommand.ToggleSettingsHD);
+        HostHooks.Step();
         Assert.False(Shown(GameScreenType.PopupLoading) || SettingsManager.data.GetHD());
         Assert.Equal(0, QualitySettings.GetQualityLevel());
         GameManager.ExecuteCommand(GameCommand.ToggleSettingsControl);
@@ -339,7 +334,7 @@ public class RaceTests
         TestGame.Restart(data);
         Assert.False(SettingsManager.data.GetMusic() || SettingsManager.data.GetSfx() || SettingsManager.data.GetHD());
         Assert.Equal(0, PlayerPrefs.GetInt("SettingsSPGhost", 1));
-        TestGame.StartRace(Regular("1"));
+        GameScene.StartRace(Regular("1"));
         HostHooks.Tilt(new Vector3(0.5f, 0, 0));
         HostHooks.Step();
         Assert.Equal(0.5f, GameManager.PlayerControl.InputAccelerometerX);
@@ -390,22 +385,10 @@ public class RaceTests
     public void Links_open_their_pages_and_the_rating_answers_close_the_popup_and_are_kept()
     {
         var data = TestGame.Fresh();
-        var log = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(log);
-        try
-        {
-            foreach (var link in new[] { GameCommand.SettingsGoToSupportPage, GameCommand.ShowMoreGames, GameCommand.OpenFBPage, GameCommand.GoToPrivacy, GameCommand.DownloadLatestVersion, GameCommand.Rate })
-                GameManager.ExecuteCommand(link);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        var urls = log.ToString().Split('\n').Where(l => l.StartsWith("OpenURL: ")).ToArray();
-        Assert.Equal(6, urls.Length);
-        Assert.Equal(5, urls.Distinct().Count());
-        Assert.Equal(urls[4], urls[5]);
+        const string Store = "market://details?id=com.example.bikegame";
+        foreach (var (link, page) in new[] { (GameCommand.SettingsGoToSupportPage, "http://www.bikegame.example/support"), (GameCommand.ShowMoreGames, "http://www.gamestudio.example/games.html"),
+            (GameCommand.OpenFBPage, "https://www.facebook.com/BikeGamePage"), (GameCommand.GoToPrivacy, "http://bikegame.example/privacy/"), (GameCommand.DownloadLatestVersion, Store), (GameCommand.Rate, Store) })
+            Assert.Equal("OpenURL: " + page, Logged(() => GameManager.ExecuteCommand(link)).Trim());
 
         var popup = UIManager.GetScreen(GameScreenType.PopupRateUs).gameObject;
         Assert.True(DataManager.HasRatedUs);

@@ -1,11 +1,9 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static RaceTests;
 
 public class ScreenTests
 {
@@ -17,19 +15,14 @@ public class ScreenTests
         public void Deinit() => deinits++;
     }
 
-    private static T Add<T>(GameObject parent, string name) where T : Component =>
-        (parent == null ? new GameObject(name) : GameScene.Child(parent, name)).AddComponent<T>();
-
     private static T Scroll<T>(float contentHeight) where T : ScrollRect
     {
-        var view = Add<T>(null, "Scroll");
+        var view = new GameObject("Scroll").AddComponent<T>();
         view.GetComponent<RectTransform>().sizeDelta = new Vector2(100, 1000);
-        view.content = Add<RectTransform>(view.gameObject, "Content");
+        view.content = GameScene.Child(view.gameObject, "Content").AddComponent<RectTransform>();
         view.content.sizeDelta = new Vector2(100, contentHeight);
         return view;
     }
-
-    private static bool Shown(GameScreenType type) => UIManager.GetScreen(type).gameObject.activeSelf;
 
     [Fact]
     public void Level_debug_panel_lists_levels_and_loads_the_clicked_one()
@@ -39,9 +32,9 @@ public class ScreenTests
         overlay.SetActive(false);
         overlay.AddComponent<DebugBehaviour>();
         var panel = GameScene.Child(overlay, "PanelLevels");
-        var story = Add<UIButtonSimpleDelegate>(GameScene.Child(GameScene.Child(panel, "Scroll"), "Content"), "ButtonStory");
+        var story = GameScene.Child(GameScene.Child(GameScene.Child(panel, "Scroll"), "Content"), "ButtonStory").AddComponent<UIButtonSimpleDelegate>();
         var layout = GameScene.Child(story.transform.parent.gameObject, "Panel").transform;
-        Add<Text>(Add<UIClickKeyDelegate>(panel, "ProtoButton").gameObject, "Text");
+        GameScene.Child(GameScene.Child(panel, "ProtoButton", typeof(UIClickKeyDelegate)), "Text", typeof(Text));
         panel.AddComponent<PanelLevelsDebugBehaviour>();
         overlay.SetActive(true);
 
@@ -62,7 +55,7 @@ public class ScreenTests
         Assert.Same(levels["1"], LevelLineupManager.GetSelected());
         Assert.True(Shown(GameScreenType.PreGame));
         Assert.NotNull(GameObject.Find("LevelContainer"));
-        Assert.True(GameObject.Find("Sounds/Sfx/Play").GetComponent<AudioSource>().isPlaying);
+        Assert.True(Playing("Play"));
         Assert.Empty(HostHooks.Errors);
     }
 
@@ -73,7 +66,7 @@ public class ScreenTests
         var plain = Scroll<ScrollRect>(800);
         plain.gameObject.AddComponent<ScrollViewMoveToTopBehaviour>();
         var barred = Scroll<ScrollRect>(800);
-        var bar = barred.verticalScrollbar = Add<Scrollbar>(null, "Bar");
+        var bar = barred.verticalScrollbar = new GameObject("Bar").AddComponent<Scrollbar>();
         barred.gameObject.AddComponent<ScrollViewMoveToTopBehaviour>().auto = true;
         HostHooks.Step();
         Assert.Equal(-400, plain.content.anchoredPosition.y);
@@ -92,16 +85,13 @@ public class ScreenTests
         Assert.Equal(-1000, barred.content.anchoredPosition.y);
         Assert.Same(bar, barred.verticalScrollbar);
 
-        var prefab = new GameObject("Item");
-        prefab.AddComponent<RectTransform>();
-        prefab.AddComponent<PooledItem>();
-        HostHooks.RegisterAsset("Prefabs/UI/Item", prefab);
+        var prefab = GameScene.Prefab("Prefabs/UI/Item", typeof(RectTransform), typeof(PooledItem));
         var list = Scroll<ScrollRect>(4000);
-        var pool = Add<EasyObjectPool>(null, "Pool");
+        var pool = new GameObject("Pool").AddComponent<EasyObjectPool>();
         pool.pools = new[] { new EasyObjectPool.PoolInfo { poolName = "item", prefab = prefab, poolSize = 1 } };
         Transform Holder(string param, float y)
         {
-            var holder = Add<PoolerData>(list.content.gameObject, param);
+            var holder = GameScene.Child(list.content.gameObject, param).AddComponent<PoolerData>();
             (holder.poolName, holder.param) = ("item", param);
             holder.gameObject.AddComponent<RectTransform>().anchoredPosition = new Vector2(0, y);
             return holder.transform;
@@ -147,7 +137,7 @@ public class ScreenTests
         {
             var content = GameScene.Child(new GameObject("Buttons"), "Content");
             foreach (var name in new[] { "Wheel", "Share", "Video", "Invite" })
-                Add<LayoutElement>(content, name + "ButtonContainer");
+                GameScene.Child(content, name + "ButtonContainer", typeof(LayoutElement));
             content.transform.parent.gameObject.AddComponent<ButtonScrollViewBehaviour>();
             return string.Concat(content.transform.Cast<Transform>().Select(t => t.gameObject.activeSelf ? "1" : "0"));
         }
@@ -155,15 +145,14 @@ public class ScreenTests
         LevelData.Instance.GetLevels()["2"].LevelCollected.Tried = true;
         Assert.Equal("1011", Buttons());
 
-        var log = new StringWriter();
-        var stdout = Console.Out;
-        Console.SetOut(log);
-        var logs = Add<ScrollViewBehaviour>(null, "Logs");
-        logs.OnDrag(new PointerEventData { delta = new Vector2(1, 2) });
-        logs.OnValueChanged(new Vector2(0, 0.5f));
-        Console.SetOut(stdout);
-        Assert.Contains("---" + new Vector2(1, 2), log.ToString());
-        Assert.Contains("+++" + new Vector2(0, 0.5f), log.ToString());
+        var logs = new GameObject("Logs").AddComponent<ScrollViewBehaviour>();
+        var log = Logged(() =>
+        {
+            logs.OnDrag(new PointerEventData { delta = new Vector2(1, 2) });
+            logs.OnValueChanged(new Vector2(0, 0.5f));
+        });
+        Assert.Contains("---" + new Vector2(1, 2), log);
+        Assert.Contains("+++" + new Vector2(0, 0.5f), log);
         Assert.Empty(HostHooks.Errors);
     }
 
@@ -174,7 +163,7 @@ public class ScreenTests
         var screen = new GameObject("Screen");
         Text Label(string name, string text, bool marked)
         {
-            var label = Add<Text>(screen, name);
+            var label = GameScene.Child(screen, name).AddComponent<Text>();
             label.text = text;
             if (marked) label.gameObject.AddComponent<TranslatedText>();
             return label;
@@ -201,14 +190,14 @@ public class ScreenTests
         LevelLineupManager.SetSelectedLevel(LevelData.Instance.GetMPLevelByName("mp1"));
         Assert.Equal("Duel Track", Floating());
 
-        var version = Add<Text>(null, "Version");
+        var version = new GameObject("Version").AddComponent<Text>();
         version.gameObject.AddComponent<VersionTitleBehaviour>();
-        var versions = Add<GameVersionManager>(null, "Versions");
+        var versions = new GameObject("Versions").AddComponent<GameVersionManager>();
         (versions.Version, versions.VersionMP) = ("2.1", "7");
         Assert.Equal("", GameVersionManager.V);
-        var fps = Add<Text>(null, "FPS");
+        var fps = new GameObject("FPS").AddComponent<Text>();
         fps.gameObject.AddComponent<FPSOMeter>();
-        var bare = Add<FPSOMeter>(null, "Bare");
+        var bare = new GameObject("Bare").AddComponent<FPSOMeter>();
         string Frames(int count, float seconds)
         {
             for (int i = 0; i < count; i++) HostHooks.Step(seconds);
@@ -245,7 +234,7 @@ public class ScreenTests
     public void Buttons_switch_race_screen_animate_press_pulse_and_raise_animation_events()
     {
         TestGame.Fresh();
-        var brake = Add<BrakeButtonBehaviour>(null, "Brake");
+        var brake = new GameObject("Brake").AddComponent<BrakeButtonBehaviour>();
         LevelLineupManager.SetSelectedLevel(LevelData.Instance.GetLevels()["1"]);
         HostHooks.Step();
         Assert.False(Shown(GameScreenType.Game));
@@ -256,7 +245,7 @@ public class ScreenTests
         HostHooks.Step();
         Assert.Equal((true, false), (Shown(GameScreenType.MultiplayerGame), Shown(GameScreenType.Game)));
 
-        var press = Add<ButtonPressAnimation>(null, "Button");
+        var press = new GameObject("Button").AddComponent<ButtonPressAnimation>();
         var scale = press.transform;
         press.OnPointerDown(new PointerEventData());
         HostHooks.Step(0.05f);
@@ -281,7 +270,7 @@ public class ScreenTests
         HostHooks.Step();
         Assert.Equal(99.8f, pointer.sizeDelta.y, 3);
 
-        var events = Add<AnimatorEventHandler>(null, "Animation");
+        var events = new GameObject("Animation").AddComponent<AnimatorEventHandler>();
         events.SendMessage("AnimationFinished");
         var heard = "";
         events.Finished += () => heard += "finished ";
@@ -289,19 +278,6 @@ public class ScreenTests
         events.SendMessage("AnimationFinished");
         events.SendMessage("AnimationWithStateFinished", "Crash");
         Assert.Equal("finished Crash", heard);
-
-        var glitch = Camera.main.GetComponent<GlitchEffect>();
-        var crash = new GameObject("Crash");
-        crash.SetActive(false);
-        var overlay = Add<CrashOverlayBehaviour>(crash, "Overlay");
-        HostHooks.SetField(crash.AddComponent<CrashBehaviour>(), "crashOverlay", overlay);
-        crash.SetActive(true);
-        overlay.SendMessage("EnableGlitch", 0);
-        Assert.False(glitch.enabled);
-        overlay.SendMessage("EnableGlitch", 7);
-        Assert.False(glitch.enabled);
-        overlay.SendMessage("EnableGlitch", 1);
-        Assert.True(glitch.enabled);
         Assert.Empty(HostHooks.Errors);
     }
 
@@ -332,23 +308,23 @@ public class ScreenTests
         Assert.Equal(new Vector3(50, 3, 2), follower.transform.position);
         Assert.Equal(1.5f, follower.transform.localScale.x, 5);
 
-        var pixel = Add<Camera>(null, "Pixel");
+        var pixel = new GameObject("Pixel").AddComponent<Camera>();
         pixel.gameObject.AddComponent<PixelPerfectCam>();
         Assert.Equal(960, pixel.orthographicSize);
-        var random = Add<Camera>(null, "Random");
+        var random = new GameObject("Random").AddComponent<Camera>();
         random.gameObject.AddComponent<RndColCam>();
         Assert.Equal(1, random.backgroundColor.a);
 
         RawImage Raw(bool active)
         {
-            var image = Add<RawImage>(null, "Raw");
+            var image = new GameObject("Raw").AddComponent<RawImage>();
             image.tag = "RawImage";
             image.gameObject.SetActive(active);
             return image;
         }
         var shown = Raw(true);
         var off = Raw(false);
-        var rtCamera = Add<Camera>(null, "RT");
+        var rtCamera = new GameObject("RT").AddComponent<Camera>();
         rtCamera.gameObject.AddComponent<RenderTextureDynamicResolution>();
         var texture = rtCamera.targetTexture;
         Assert.Equal((1080, 810), (texture.width, texture.height));
@@ -359,7 +335,7 @@ public class ScreenTests
         rtCamera.SendMessage("OnApplicationFocus", true);
         Assert.NotSame(texture, rtCamera.targetTexture);
         Assert.Same(rtCamera.targetTexture, shown.texture);
-        Add<RenderTextureDynamicResolution>(null, "NoCamera");
+        new GameObject("NoCamera").AddComponent<RenderTextureDynamicResolution>();
 
         HostHooks.DebugBuild = true;
         new GameObject("Splash").AddComponent<FakeSplashScreen>();

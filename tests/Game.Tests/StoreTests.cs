@@ -5,13 +5,6 @@ using Xunit;
 
 public class StoreTests
 {
-    private static GameObject Inactive(string name)
-    {
-        var go = new GameObject(name);
-        go.SetActive(false);
-        return go;
-    }
-
     private static void Click(Component c) => c.GetComponent<Button>().onClick.Invoke();
 
     [Fact]
@@ -19,7 +12,8 @@ public class StoreTests
     {
         TestGame.Fresh();
         var exit = new GameObject("Exit");
-        var go = Inactive("RemoveAds");
+        var go = new GameObject("RemoveAds");
+        go.SetActive(false);
         var image = go.AddComponent<Image>();
         var button = go.AddComponent<Button>();
         GameScene.Child(go, "Text");
@@ -62,8 +56,7 @@ public class StoreTests
 
         foreach (var p in PromoRecord.Values)
         {
-            var prefab = new GameObject(p.PrefabName);
-            HostHooks.RegisterAsset(p.PrefabLocation, prefab);
+            var prefab = GameScene.Prefab(p.PrefabLocation);
             var sub = prefab.AddComponent<PromoSubBehaviour>();
             HostHooks.SetField(sub, "_buyButton", prefab.AddComponent<Button>());
             HostHooks.SetField(sub, "_priceText", GameScene.Child(prefab, "Price").AddComponent<Text>());

@@ -60,19 +60,4 @@ public static class TestGame
             HostHooks.Step();
         Assert.True(condition());
     }
-
-    /// <summary>
-    /// The level loaded through LevelManager as the player would start it, up to the moment the
-    /// countdown ends and the race runs (StartGame, PauseOff).
-    /// </summary>
-    public static ILevelRecord StartRace(ILevelRecord record, int coins = 10)
-    {
-        LevelLineupManager.SetSelectedLevel(record);
-        GameScene.BuildLevel(record, coins);
-        LevelManager.LoadLevel(record);
-        StepUntil(() => GameManager.AllReady);
-        GameManager.StartGame();
-        GameManager.ExecuteCommand(GameCommand.PauseOff);
-        return record;
-    }
 }
