@@ -2,7 +2,8 @@ using jalnemex.core.commerce;
 using UnityEngine;
 
 /// <summary>
-/// The game's start: loads every table and the saved progress once it wakes, then drives the backup.
+/// The game's start: loads every table and the saved progress once it wakes and sets the quality
+/// from the HD setting; then drives the two-step commands and the backup.
 /// </summary>
 public class Startup : MonoBehaviour
 {
@@ -16,6 +17,7 @@ public class Startup : MonoBehaviour
         Initialized = false;
 
         LoadProgress();
+        QualitySettingsManager.UpdateQualityLevel();
 
         jalnemex.BackupID.Init();
         InAppPurchaseController = new BillingController();

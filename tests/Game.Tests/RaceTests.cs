@@ -333,6 +333,7 @@ public class RaceTests
 
         TestGame.Restart(data);
         Assert.False(SettingsManager.data.GetMusic() || SettingsManager.data.GetSfx() || SettingsManager.data.GetHD());
+        Assert.Equal(0, QualitySettings.GetQualityLevel());
         Assert.Equal(0, PlayerPrefs.GetInt("SettingsSPGhost", 1));
         GameScene.StartRace(Regular("1"));
         HostHooks.Tilt(new Vector3(0.5f, 0, 0));
