@@ -147,6 +147,7 @@ public class GarageTests
         Assert.Same(g.Spoke, bike.Find("Rims").GetComponent<MeshFilter>().mesh);
         Assert.Equal(-6f, g.CamZ.localPosition.z, 3);
         Assert.Equal(30f, g.CamY.eulerAngles.y, 0.1);
+        Assert.True(new Vector3(15, 30, 0) == g.CamZ.parent.eulerAngles);
 
         g.Drag.OnPointerDown(new PointerEventData());
         g.Drag.OnDrag(new PointerEventData { delta = new Vector2(10, 0) });
@@ -165,6 +166,7 @@ public class GarageTests
         g.Drag.delta = new Vector2(10, 0);
         HostHooks.Step();
         Assert.Equal(120f, g.CamY.eulerAngles.y, 0.1);
+        Assert.True(new Vector3(5, 120, 0) == g.CamZ.parent.eulerAngles);
 
         g.Drag.delta = Vector2.zero;
         g.Designer.OnPointerDown(new PointerEventData());
