@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Drives the bike's body from its inputs: right touch accelerates, left touch brakes, the
-/// accelerometer leans the bike. The start zone (PSStart) doubles the acceleration.
+/// accelerometer leans the bike. The start zone (PSStart) doubles the acceleration. A dead bike
+/// takes no input until its reset.
 /// </summary>
 public class BikeControl : MonoBehaviour
 {
@@ -16,15 +17,17 @@ public class BikeControl : MonoBehaviour
     [SerializeField] private float leanTorque = 10f;
 
     private Rigidbody2D _body;
+    private BikeStateData _state;
 
     void Awake()
     {
         _body = GetComponent<Rigidbody2D>();
+        _state = GetComponent<BikeStateData>();
     }
 
     void Update()
     {
-        if (_body == null)
+        if (_body == null || (_state != null && _state.dead))
             return;
 
         Vector2 forward = transform.right;

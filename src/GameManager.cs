@@ -1098,6 +1098,15 @@ public static class GameManager
         }
     }
 
+    /// <summary>
+    /// An empty tank ends a special run as KillBike does.
+    /// </summary>
+    public static void CheckFuel()
+    {
+        if (!_levelRecord.IsRegular() && PlayerState != null && !PlayerState.dead && GetSpecial().Fuel <= 0f)
+            ExecuteCommand(GameCommand.KillBike);
+    }
+
     private static void AwardPlayer()
     {
         if (_levelRecord.IsRegular())
@@ -1322,6 +1331,7 @@ public static class GameManager
                 DevelopmentMode = false;
                 DataManager.CoinsWOAchievement = 0;
                 DataManager.ResetAllPlayerInfo();
+                QualitySettingsManager.UpdateQualityLevel();
                 UIManager.Reinit();
                 break;
 

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// GameManager's part for special (distance) levels: the score is how far the player got from the
 /// start, taken once a run ends in a crash or at the finish, which also counts as finished. A run
-/// starts with a full tank of fuel that burns down with the race time; ResetFuel fills it again.
+/// starts with a full tank of fuel that burns down with the race time and ends the run once empty
+/// (GameManager.CheckFuel); ResetFuel fills it again.
 /// </summary>
 public class GameManagerForSpec : IGameManager
 {

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// On the level's root ("LevelContainer"): counts the race time while started and not paused, and
-/// checks the player against the level's bounds every frame of a race.
+/// checks the player against the level's bounds and a special run's fuel every frame of a race.
 /// </summary>
 public class Timer : MonoBehaviour
 {
@@ -38,6 +38,9 @@ public class Timer : MonoBehaviour
             TimeElapsed += Time.deltaTime;
 
         if (GameManager.Initialized && !GameManager.GamePaused)
+        {
             GameManager.CheckBikeAgainstBounds();
+            GameManager.CheckFuel();
+        }
     }
 }

@@ -88,21 +88,21 @@ public class RaceTests
     }
 
     [Fact]
-    public void Special_race_keeps_the_best_distance_from_a_crash_and_the_time_of_a_finish_and_refills_fuel()
+    public void Special_race_keeps_the_best_distance_from_an_empty_tank_and_the_time_of_a_finish_and_ResetFuel_rides_on()
     {
         var data = TestGame.Fresh();
         var record = LevelSpecialData.Instance.GetLevel(0);
         GameScene.StartRace(record);
-        var special = GameManager.GetSpecial();
+        GameScene.Ride(29f, 0.25f);
+        GameManager.ExecuteCommand(GameCommand.ResetFuel);
+        GameScene.Ride(29f, 0.25f);
+        Assert.False(GameManager.PlayerState.dead);
+
         HostHooks.Touch(new Vector2(Screen.width, 0));
         GameScene.Ride(2f);
-        Assert.InRange(special.Fuel, 27.9f, 28.1f);
-        GameManager.ExecuteCommand(GameCommand.ResetFuel);
-        Assert.Equal(30f, special.Fuel);
-
-        GameManager.ExecuteCommand(GameCommand.KillBike);
+        Assert.True(GameManager.PlayerState.dead);
         var crashedAt = GameManager.Player.transform.position.x;
-        Assert.True(crashedAt > 10);
+        Assert.True(crashedAt > 1);
         Assert.Equal(crashedAt, record.GetBestDistance(), 3);
         Assert.False(GameManager.Player.GetComponent<Rigidbody2D>().simulated);
 
@@ -141,8 +141,12 @@ public class RaceTests
         Assert.True(Playing("BikeCrash") && sparks.enabled);
         Assert.Equal(1f, AchievementLineupManager.data.GetAchievements()[0].Progress);
         var time = GameManager.TimeElapsed;
+        var speed = GameManager.Player.GetComponent<Rigidbody2D>().velocity;
+        HostHooks.Touch(new Vector2(Screen.width, 0));
         HostHooks.Step();
         Assert.Equal(time, GameManager.TimeElapsed);
+        Assert.Equal(speed, GameManager.Player.GetComponent<Rigidbody2D>().velocity);
+        HostHooks.Touch();
 
         GameManager.ExecuteCommand(GameCommand.Reset);
         Assert.True(Shown(GameScreenType.PopupLoading) && GameManager.PlayerState.dead);
@@ -339,6 +343,8 @@ public class RaceTests
         HostHooks.Tilt(new Vector3(0.5f, 0, 0));
         HostHooks.Step();
         Assert.Equal(0.5f, GameManager.PlayerControl.InputAccelerometerX);
+        GameManager.ExecuteCommand(GameCommand.ResetPlayerData);
+        Assert.Equal(2, QualitySettings.GetQualityLevel());
         Assert.Empty(HostHooks.Errors);
     }
 
