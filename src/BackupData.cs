@@ -4,8 +4,9 @@ using Services;
 using UnityEngine;
 
 /// <summary>
-/// The cloud backup of levels, tricks and bike upgrades on the game server, keyed by the backup ID
-/// (the hashed advertising ID). A fresh install restores it; it is sent when forced or due.
+/// The cloud backup of levels, tricks, bike upgrades and what a purchase changes (coins, bike locks,
+/// bought offers) on the game server, keyed by the backup ID (the hashed advertising ID). Only a
+/// fresh install restores it; it is sent when forced or due.
 /// </summary>
 public class BackupData
 {
@@ -36,7 +37,7 @@ public class BackupData
     /// <summary>
     /// Runs once the tables and saved progress are loaded. Without a backup ID nothing is backed up.
     /// </summary>
-    public void Init()
+    public void Init(bool freshInstall)
     {
         _backupId = null;
         _sinceBackup = 0f;
@@ -46,7 +47,7 @@ public class BackupData
 
         LevelData.Instance.RemoveListener(LevelsRestored);
         LevelData.Instance.AddListener(LevelsRestored);
-        if (_backupId != null && LevelData.Instance.CheckBackup())
+        if (freshInstall && _backupId != null && LevelData.Instance.CheckBackup())
         {
             Restore();
         }
@@ -78,13 +79,25 @@ public class BackupData
         }
 
         var bikes = new JSONClass();
+        var bikeLocks = new JSONClass();
         foreach (BikeRecord bike in BikeData.Instance.GetAllBikeArray())
+        {
             bikes[bike.Id.ToString()] = bike.BikeUpgrades.GetJSON();
+            bikeLocks[bike.Id.ToString()].AsBool = bike.IsLocked();
+        }
+
+        var promos = new JSONClass();
+        foreach (PromoRecord promo in PromoRecord.Values)
+            promos[promo.RemoteId].AsBool = !promo.ShouldShow();
 
         var backup = new JSONClass();
         backup["levels"] = levels;
         backup["tricks"] = tricks;
         backup["bikes"] = bikes;
+        backup["bikeLocks"] = bikeLocks;
+        backup["promos"] = promos;
+        backup["coins"].AsInt = DataManager.Coins;
+        backup["hasBoughtAnything"].AsBool = DataManager.HasBoughtAnything;
         return backup;
     }
 
@@ -110,7 +123,16 @@ public class BackupData
         {
             bike.BikeUpgrades.UpdateFromRestore(backup["bikes"][bike.Id.ToString()]);
             bike.BikeUpgrades.UseFromRestore();
+            bike.SetLock(backup["bikeLocks"][bike.Id.ToString()].AsBool);
         }
+
+        foreach (PromoRecord promo in PromoRecord.Values)
+        {
+            if (backup["promos"][promo.RemoteId].AsBool)
+                PlayerPrefs.SetInt(promo.PlayerPrefsId, 1);
+        }
+        DataManager.Coins = backup["coins"].AsInt;
+        DataManager.HasBoughtAnything = backup["hasBoughtAnything"].AsBool;
 
         var levels = new List<LevelRecord>();
         foreach (LevelRecord level in LevelData.Instance.GetLevelsAsList())

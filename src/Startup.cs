@@ -16,6 +16,8 @@ public class Startup : MonoBehaviour
         MB = this;
         Initialized = false;
 
+        // No start has loaded progress from this data folder yet: TutorialData.Load makes its folder.
+        var freshInstall = !System.IO.Directory.Exists(DataManager.TutorialCacheFilePath);
         LoadProgress();
         QualitySettingsManager.UpdateQualityLevel();
 
@@ -23,7 +25,7 @@ public class Startup : MonoBehaviour
         InAppPurchaseController = new BillingController();
 
         Initialized = true;
-        BackupData.Instance.Init();
+        BackupData.Instance.Init(freshInstall);
     }
 
     /// <summary>

@@ -23,7 +23,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void Backup_is_sent_when_due_or_forced_and_restored_only_on_a_fresh_install()
+    public void Backup_is_sent_when_due_or_forced_and_only_a_fresh_install_restores_it_with_the_purchases()
     {
         var data = TestGame.Fresh();
         LevelData.Instance.GetLevels()["6"].Unlock();
@@ -37,6 +37,12 @@ public class OnlineTests
 
         TestGame.Restart(data);
         HostHooks.Step(301f);
+        TestGame.Restart(data + "b");
+        TrickData.Instance.GetTrickByIndex(3).SetLock(false);
+        TrickData.Instance.GetTrickByIndex(3).Save();
+        TestGame.Restart(data + "b");
+        Assert.True(LevelData.Instance.GetLevels()["6"].IsLocked());
+        Assert.False(TrickData.Instance.GetTrickByIndex(3).IsLocked());
         TestGame.Restart(data + "c");
         Assert.False(LevelData.Instance.GetLevels()["6"].IsLocked());
         Assert.False(TrickData.Instance.GetTrickByIndex(1).IsLocked());
@@ -49,6 +55,20 @@ public class OnlineTests
         Assert.Equal(2, BikeData.Instance.GetBikeByID(1).BikeUpgrades.GetUpgradeLevel(0));
         TestGame.Restart(data + "d");
         Assert.Equal(3, BikeData.Instance.GetBikeByID(1).BikeUpgrades.GetUpgradeLevel(0));
+
+        var promo = new GameObject("Promo");
+        promo.SetActive(false);
+        promo.AddComponent<PromoBehaviour>().ExitButton = new GameObject("Exit");
+        promo.SetActive(true);
+        StoreBilling.PaysPurchases = true;
+        Startup.InAppPurchaseController.PurchaseConsumable("co.dalvonor.fearless.offer01");
+        HostHooks.Step();
+        HostHooks.Step();
+        TestGame.Restart(data + "e");
+        Assert.Equal(25000, DataManager.Coins);
+        Assert.False(BikeData.Instance.GetBikeByID(4).IsLocked());
+        Assert.Equal(5, PromoRecord.AvailablePromoCount);
+        Assert.True(DataManager.HasBoughtAnything);
         Assert.Empty(HostHooks.Errors);
     }
 
