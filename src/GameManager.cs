@@ -1331,7 +1331,6 @@ public static class GameManager
                 DevelopmentMode = false;
                 DataManager.CoinsWOAchievement = 0;
                 DataManager.ResetAllPlayerInfo();
-                QualitySettingsManager.UpdateQualityLevel();
                 UIManager.Reinit();
                 break;
 

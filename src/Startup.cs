@@ -19,7 +19,6 @@ public class Startup : MonoBehaviour
         // No start has loaded progress from this data folder yet: TutorialData.Load makes its folder.
         var freshInstall = !System.IO.Directory.Exists(DataManager.TutorialCacheFilePath);
         LoadProgress();
-        QualitySettingsManager.UpdateQualityLevel();
 
         jalnemex.BackupID.Init();
         InAppPurchaseController = new BillingController();
@@ -29,7 +28,7 @@ public class Startup : MonoBehaviour
     }
 
     /// <summary>
-    /// Every table with the saved progress over it.
+    /// Every table with the saved progress over it, and the quality level from the HD setting.
     /// </summary>
     public static void LoadProgress()
     {
@@ -41,6 +40,7 @@ public class Startup : MonoBehaviour
         TrickData.Instance.Load();
         _ = BikeData.Instance;
         TutorialData.Load();
+        QualitySettingsManager.UpdateQualityLevel();
     }
 
     /// <summary>
