@@ -48,7 +48,7 @@ public class GarageCameraBehaviour :MonoBehaviour, IPointerDownHandler, IDragHan
             // localEulerAngles runs from 0 to 360, so pitch stays within 0 up to but not including
             // 90; a step to 350 (below the horizon) is rejected.
             if (checkX >= lowerThreshold && checkX < upperThreshold)
-                cameraX.Rotate(Vector3.right, slide.x, Space.World);
+                cameraX.Rotate(Vector3.right, slide.x, Space.Self);
 
 
             if(!isDragging)

@@ -158,6 +158,16 @@ public class GarageTests
         var yaw = g.CamY.eulerAngles.y;
         HostHooks.Step();
         Assert.Equal(yaw, g.CamY.eulerAngles.y);
+        g.Drag.OnPointerDown(new PointerEventData());
+        g.Drag.OnDrag(new PointerEventData { delta = new Vector2(0, -10) });
+        for (var i = 0; i < 5; i++) HostHooks.Step();
+        Assert.Equal(30f, g.CamZ.parent.localEulerAngles.x, 0.1);
+        Assert.Equal(yaw, g.CamZ.eulerAngles.y, 0.1);
+        Assert.Equal(0f, g.CamZ.eulerAngles.z, 0.1);
+        g.Drag.OnPointerUp(new PointerEventData());
+        TestGame.StepUntil(() => g.Drag.delta == Vector2.zero);
+        Assert.InRange(g.CamZ.parent.localEulerAngles.x, 30f, 90f);
+        Assert.Equal(yaw, g.CamZ.eulerAngles.y, 0.1);
 
         g.Designer.SetRim(RimStyleType.Disc);
         HostHooks.Step(0.4f);
