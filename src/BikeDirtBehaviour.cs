@@ -68,6 +68,10 @@ public class BikeDirtBehaviour : MonoBehaviour, IDirtBehaviour
             _wheelColliderRear.collisionEntered += HandleRearCollisionEntered;
             _wheelColliderRear.collisionStayed += HandleRearCollisionStayed;
         }
+
+        // After a disable, Init adds the zone handlers that OnDisable removed.
+        if (frontWheelEntityTrigger != null)
+            Init();
     }
 
     void OnDisable()

@@ -13,6 +13,7 @@ public class BrakeButtonBehaviour : MonoBehaviour,IPointerDownHandler {
 		// Set by a press; the selected level decides between the multiplayer and single race
 		// screens.
 		if (switchToGame == true) {
+			switchToGame = false;
 			if (LevelLineupManager.GetSelected().IsMultiplayer() == true) {
 				UIManager.SwitchScreen(GameScreenType.MultiplayerGame);
 			} else {

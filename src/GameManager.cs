@@ -192,9 +192,8 @@ public static class GameManager
 
         // Apply bike power-up bonus
         var bike = BikeData.Instance.GetSelected();
-        if (bike == null)
-            return;
-        MultiPlayerRestarts += bike.Features.GetExtraRestarts();
+        if (bike != null)
+            MultiPlayerRestarts += bike.Features.GetExtraRestarts();
 
         // initialize gamemode components
         if (_levelRecord.IsRegular())
@@ -564,6 +563,9 @@ public static class GameManager
         foreach (var ai in Ais)
         {
             var visuals = ai.transform.Find("Visuals");
+            // Init keeps no rider original for an AI without Visuals, so it is skipped here too.
+            if (visuals == null)
+                continue;
 
             if (visuals != null)
             {

@@ -21,6 +21,7 @@ public class GarageCameraBehaviour :MonoBehaviour, IPointerDownHandler, IDragHan
     [SerializeField]
     Vector2 inertiaCutoffThreshold = Vector2.one;
     bool isDragging;
+    bool dragged;
     private BikeDisplayGarageCameraBehaviour bikeDisplayGarageCameraBehaviour;
     private void Awake()
     {
@@ -36,6 +37,9 @@ public class GarageCameraBehaviour :MonoBehaviour, IPointerDownHandler, IDragHan
     {
         // Stays off until SetEnabled(true), which BikeDisplayGarageCameraBehaviour calls.
         if (!_isEnabled) { return; }
+        // A held pointer that has not moved since the last frame gets no OnDrag, so it turns nothing.
+        if (isDragging && !dragged) delta = Vector2.zero;
+        dragged = false;
         if (isDragging || delta != Vector2.zero)
         {
             // User input overrides any preset animation that is running.
@@ -77,5 +81,6 @@ public class GarageCameraBehaviour :MonoBehaviour, IPointerDownHandler, IDragHan
     public void OnDrag(PointerEventData data)
     {
         delta = data.delta;
+        dragged = true;
     }
 }

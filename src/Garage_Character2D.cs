@@ -76,9 +76,10 @@ public class Garage_Character2D : MonoBehaviour {
             return;
         }
 
-        //if object is already 2d, just leave it
+        //if object is already 2d, just set it up again for the new style
         if (_vehicle != null && !_vehicle.Is3D())
         {
+            _vehicle.SetUp(_bike);
             return;
         }
 

@@ -293,7 +293,7 @@ public class LevelData
         level = _selectedRecord;
         if (_mpLevels.Count<=0)
             return false;
-        level = _mpLevels[0];
+        level = _mpLevels[UnityEngine.Random.Range(0, _mpLevels.Count)];
         return true;
     }
 

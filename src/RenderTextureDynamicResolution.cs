@@ -27,6 +27,7 @@ public class RenderTextureDynamicResolution : MonoBehaviour
             if (RT != null)
             {
                 RT.Release();
+                Destroy(RT);
             }
 
             int width = Screen.width;

@@ -34,14 +34,14 @@ public class ScrollViewMoveToTopBehaviour : MonoBehaviour
             }
 
             // For short content the scrollbar is detached, stored and pinned full. A later pass
-            // reattaches it.
+            // with content at least as tall as the view reattaches it.
             if (scrollView.verticalScrollbar != null && scrollView.content.rect.height < scrollView.GetComponent<RectTransform>().rect.height)
             {
                 scrollbar = scrollView.verticalScrollbar;
                 scrollView.verticalScrollbar = null;
                 scrollbar.value = scrollbar.size = 1;
             }
-            else if (scrollView.verticalScrollbar == null && scrollbar != null)
+            else if (scrollView.verticalScrollbar == null && scrollbar != null && scrollView.content.rect.height >= scrollView.GetComponent<RectTransform>().rect.height)
             {
                 scrollView.verticalScrollbar = scrollbar;
             }

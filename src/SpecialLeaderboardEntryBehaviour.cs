@@ -80,12 +80,12 @@ public class SpecialLeaderboardEntryBehaviour : MonoBehaviour
     }
 
     /// <summary>
-    /// Picture loads finish later; if this entry now shows another player, the default image is
-    /// kept instead.
+    /// Picture loads finish later; if this entry now shows another player or none, the default
+    /// image is kept instead.
     /// </summary>
     private void SetLoadedImage( string compareFbid, Sprite image )
     {
-        if ( _data.FBID == compareFbid )
+        if ( _data != null && _data.FBID == compareFbid )
             _pictureImage.sprite = image;
         else
             SetDefaultImage();

@@ -48,7 +48,7 @@ public class TrickData
 		TrickRecord[] tricks = _tricks;
 		foreach (TrickRecord trickRecord in tricks)
 		{
-			if (trickRecord.Index == trickIndex)
+			if (trickRecord != null && trickRecord.Index == trickIndex)
 			{
 				return trickRecord;
 			}
@@ -140,7 +140,7 @@ public class TrickData
 			TrickRecord[] array = _tricks;
 			foreach (TrickRecord trickRecord in array)
 			{
-				if (trickRecord.Index == item.Index)
+				if (trickRecord != null && trickRecord.Index == item.Index)
 				{
 					trickRecord.UpdateFromRestore(item);
 					trickRecord.Save();

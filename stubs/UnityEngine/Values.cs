@@ -198,6 +198,7 @@ namespace UnityEngine
     {
         static readonly System.Random _rng = new System.Random();
         public static float Range(float min, float max) => min + (float)_rng.NextDouble() * (max - min);
+        public static int Range(int min, int max) => _rng.Next(min, max);   // max excluded
     }
 
     public static class LayerMask

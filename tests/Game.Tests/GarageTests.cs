@@ -159,8 +159,13 @@ public class GarageTests
         HostHooks.Step();
         Assert.Equal(yaw, g.CamY.eulerAngles.y);
         g.Drag.OnPointerDown(new PointerEventData());
-        g.Drag.OnDrag(new PointerEventData { delta = new Vector2(0, -10) });
-        for (var i = 0; i < 5; i++) HostHooks.Step();
+        for (var i = 0; i < 5; i++)
+        {
+            g.Drag.OnDrag(new PointerEventData { delta = new Vector2(0, -10) });
+            HostHooks.Step();
+        }
+        Assert.Equal(30f, g.CamZ.parent.localEulerAngles.x, 0.1);
+        HostHooks.Step();
         Assert.Equal(30f, g.CamZ.parent.localEulerAngles.x, 0.1);
         Assert.Equal(yaw, g.CamZ.eulerAngles.y, 0.1);
         Assert.Equal(0f, g.CamZ.eulerAngles.z, 0.1);

@@ -37,6 +37,14 @@ public class ProgressTests
         TestGame.Restart(data);
         Assert.Equal(2, DataManager.Stars);
         Assert.Empty(HostHooks.Errors);
+
+        var table = Resources.Load<TextAsset>("Levels/levels").text;
+        HostHooks.RegisterAsset("Levels/levels", new TextAsset(table + "mp2|MP_Hill Duel|1|mp2|2|0|0|0||0||0||0|0|0||0\n"));
+        Levels.LoadAllLevels();
+        var picked = new HashSet<string>();
+        for (int i = 0; i < 50; i++)
+            picked.Add(Levels.GetRandomMPLevel(out var mp) ? mp.Name : null);
+        Assert.Equal(new[] { "mp1", "mp2" }, picked.OrderBy(n => n));
     }
 
     [Fact]

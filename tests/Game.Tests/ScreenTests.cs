@@ -242,6 +242,10 @@ public class ScreenTests
         HostHooks.Step();
         Assert.True(Shown(GameScreenType.Game));
         LevelLineupManager.SetSelectedLevel(LevelData.Instance.GetMPLevelByName("mp1"));
+        UIManager.SwitchScreen(GameScreenType.Garage);
+        HostHooks.Step();
+        Assert.True(Shown(GameScreenType.Garage) && !Shown(GameScreenType.Game) && !Shown(GameScreenType.MultiplayerGame));
+        brake.OnPointerDown(new PointerEventData());
         HostHooks.Step();
         Assert.Equal((true, false), (Shown(GameScreenType.MultiplayerGame), Shown(GameScreenType.Game)));
 
