@@ -45,8 +45,7 @@ public class TrickData
 	/// </summary>
 	public TrickRecord GetTrickByIndex(int trickIndex)
 	{
-		TrickRecord[] tricks = _tricks;
-		foreach (TrickRecord trickRecord in tricks)
+		foreach (TrickRecord trickRecord in _tricks)
 		{
 			if (trickRecord != null && trickRecord.Index == trickIndex)
 			{
@@ -115,8 +114,7 @@ public class TrickData
 	/// </summary>
 	public void Load()
 	{
-		TrickRecord[] tricks = _tricks;
-		foreach (TrickRecord trickRecord in tricks)
+		foreach (TrickRecord trickRecord in _tricks)
 		{
 			try
 			{
@@ -137,8 +135,7 @@ public class TrickData
 	{
 		foreach (TrickRecord item in tricks)
 		{
-			TrickRecord[] array = _tricks;
-			foreach (TrickRecord trickRecord in array)
+			foreach (TrickRecord trickRecord in _tricks)
 			{
 				if (trickRecord != null && trickRecord.Index == item.Index)
 				{
