@@ -86,13 +86,11 @@ public class TrickData
 		{
 			return;
 		}
-		TrickRecord trickRecord = null;
 		string name = array[_csvHeader["Name"]].Trim();
 		int price = int.Parse(array[_csvHeader["Price"]].Trim());
 		int index = int.Parse(array[_csvHeader["Index"]].Trim());
 		bool locked = int.Parse(array[_csvHeader["Locked"]].Trim()) == 1;
-		trickRecord = new TrickRecord(name, price, index, locked);
-		_tricks[place] = trickRecord;
+		_tricks[place] = new TrickRecord(name, price, index, locked);
 	}
 
 	private void CSVHeaderRead(string headerCSV)
