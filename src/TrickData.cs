@@ -71,14 +71,14 @@ public class TrickData
 		CSVHeaderRead(array[0]);
 		for (int i = 2; i < array.Length - 1; i++)
 		{
-			CSVLineToBike(i - 2, array[i]);
+			CSVLineToTrick(i - 2, array[i]);
 		}
 		// The header map exists only while a load runs; CSVHeaderRead creates it again.
 		_csvHeader.Clear();
 		_csvHeader = null;
 	}
 
-	private void CSVLineToBike(int place, string trickCSV)
+	private void CSVLineToTrick(int place, string trickCSV)
 	{
 		string[] array = trickCSV.Split('|');
 		// A row with fewer fields than header columns is skipped, leaving a null slot in _tricks.
