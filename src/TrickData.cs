@@ -57,10 +57,10 @@ public class TrickData
 
 	public void LoadTricks()
 	{
-		GetFreshLevelsFromCSV();
+		GetFreshTricksFromCSV();
 	}
 
-	private void GetFreshLevelsFromCSV()
+	private void GetFreshTricksFromCSV()
 	{
 		TextAsset textAsset = Resources.Load<TextAsset>("Customization/tricks");
 		string text = textAsset.text;
