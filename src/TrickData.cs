@@ -64,14 +64,14 @@ public class TrickData
 	{
 		TextAsset textAsset = Resources.Load<TextAsset>("Customization/tricks");
 		string text = textAsset.text;
-		string[] array = text.Split('\n');
+		string[] lines = text.Split('\n');
 		// Row 0 is the header, row 1 is skipped, and the last split piece is dropped. E.g. 10
 		// pieces give 7 tricks from rows 2 to 8.
-		_tricks = new TrickRecord[array.Length - 3];
-		CSVHeaderRead(array[0]);
-		for (int i = 2; i < array.Length - 1; i++)
+		_tricks = new TrickRecord[lines.Length - 3];
+		CSVHeaderRead(lines[0]);
+		for (int i = 2; i < lines.Length - 1; i++)
 		{
-			CSVLineToTrick(i - 2, array[i]);
+			CSVLineToTrick(i - 2, lines[i]);
 		}
 		// The header map exists only while a load runs; CSVHeaderRead creates it again.
 		_csvHeader.Clear();
@@ -80,29 +80,29 @@ public class TrickData
 
 	private void CSVLineToTrick(int place, string trickCSV)
 	{
-		string[] array = trickCSV.Split('|');
+		string[] cells = trickCSV.Split('|');
 		// A row with fewer fields than header columns is skipped, leaving a null slot in _tricks.
-		if (array.Length < _csvHeader.Count)
+		if (cells.Length < _csvHeader.Count)
 		{
 			return;
 		}
-		string name = array[_csvHeader["Name"]].Trim();
-		int price = int.Parse(array[_csvHeader["Price"]].Trim());
-		int index = int.Parse(array[_csvHeader["Index"]].Trim());
-		bool locked = int.Parse(array[_csvHeader["Locked"]].Trim()) == 1;
+		string name = cells[_csvHeader["Name"]].Trim();
+		int price = int.Parse(cells[_csvHeader["Price"]].Trim());
+		int index = int.Parse(cells[_csvHeader["Index"]].Trim());
+		bool locked = int.Parse(cells[_csvHeader["Locked"]].Trim()) == 1;
 		_tricks[place] = new TrickRecord(name, price, index, locked);
 	}
 
 	private void CSVHeaderRead(string headerCSV)
 	{
 		_csvHeader = new Dictionary<string, int>();
-		string[] array = headerCSV.Split('|');
-		for (int i = 0; i < array.Length; i++)
+		string[] names = headerCSV.Split('|');
+		for (int i = 0; i < names.Length; i++)
 		{
-			if (array[i].Trim(' ') != string.Empty)
+			if (names[i].Trim(' ') != string.Empty)
 			{
 				// Add throws on a duplicate column name.
-				_csvHeader.Add(array[i].Trim(), i);
+				_csvHeader.Add(names[i].Trim(), i);
 			}
 		}
 	}
