@@ -35,8 +35,7 @@ public class TrickRecord
 	/// </summary>
 	public bool IsLocked()
 	{
-		bool flag = true;
-		return _locked == flag;
+		return _locked;
 	}
 
 	public void SetLock(bool value)
@@ -100,8 +99,7 @@ public class TrickRecord
 	/// </summary>
 	public object Clone()
 	{
-		object result = MemberwiseClone();
-		return result;
+		return MemberwiseClone();
 	}
 
 	public JSONClass BackupJSONString()
