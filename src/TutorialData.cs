@@ -13,7 +13,7 @@ public class TutorialData
 
 	private static int _currentTutorial = 1;
 
-	private static int _forcePointer = -1337;
+	private static int _forcePointer = DontForce;
 
 	private static bool _stateInited;
 
@@ -51,7 +51,7 @@ public class TutorialData
 				Load();
 			}
 			// A forced pointer overrides the pointer mapped from the step.
-			return (_forcePointer != -1337) ? _forcePointer : PointerFromStep(CurrentTutorial);
+			return (_forcePointer != DontForce) ? _forcePointer : PointerFromStep(CurrentTutorial);
 		}
 	}
 
@@ -184,7 +184,7 @@ public class TutorialData
 			// The field is written directly, bypassing the setter's save. The explicit Save stores
 			// the new step even if ForcedPointer was already cleared.
 			_currentTutorial = NextStep(CurrentTutorial);
-			ForcedPointer = -1337;
+			ForcedPointer = DontForce;
 			Save();
 		}
 	}
