@@ -33,9 +33,9 @@ public class TutorialData
 		{
 			// Saves only on a change. Load assigns through this setter, so a load can also write
 			// the file.
-			bool flag = _currentTutorial != value;
+			bool changed = _currentTutorial != value;
 			_currentTutorial = value;
-			if (flag)
+			if (changed)
 			{
 				Save();
 			}
@@ -63,9 +63,9 @@ public class TutorialData
 		}
 		set
 		{
-			bool flag = _forcePointer != value;
+			bool changed = _forcePointer != value;
 			_forcePointer = value;
-			if (flag)
+			if (changed)
 			{
 				Save();
 			}
