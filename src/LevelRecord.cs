@@ -352,7 +352,6 @@ public class LevelRecord: ICloneable, ILevelRecord
         }
 
         JSONNode N = JSON.Parse(jsonString);
-        LevelCollected collear;
         var collect = new LevelCollected
         {
             BestStars = N["BestStars"].AsInt,
@@ -365,13 +364,12 @@ public class LevelRecord: ICloneable, ILevelRecord
             Shared = (N["Shared"].AsInt == 1),
             Tried = (N["Tried"].AsInt == 1)
         };
-        collear = collect;
         _locked = (N["Locked"].AsInt == 1);
         _hadStarsAnimation = N["HadStarsAnimation"].AsBool;
         _hadUnlockAnimation = N["HadUnlockAnimation"].AsBool;
-        if (collear.BestStars > 0)
-            DataManager.RecountStars += collear.BestStars;
-        LevelCollected = collear;
+        if (collect.BestStars > 0)
+            DataManager.RecountStars += collect.BestStars;
+        LevelCollected = collect;
         // Assigned directly, without the new-record check, after LevelCollected is replaced so the
         // saved best time is kept.
         SetBestTime(N["BestTime"].AsFloat);
