@@ -17,7 +17,6 @@ public class LevelCollected : System.ICloneable
 	public object Clone()
 	{
 		// Every field is a value type, so this shallow copy shares no state with the original.
-		LevelCollected lv = MemberwiseClone() as LevelCollected;
-		return lv;
+		return MemberwiseClone();
 	}
 }
