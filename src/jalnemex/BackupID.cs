@@ -14,7 +14,7 @@ namespace jalnemex
 	    private static bool isAdTrackingEnabled = true;
 	    
 	    private static AndroidJavaClass unityPlayerClass;
-	    private static AndroidJavaClass webviewClass;
+	    private static AndroidJavaClass adidPluginClass;
 	    private static AndroidJavaObject unityActivity;
 	    
 	    void Start()
@@ -83,8 +83,8 @@ namespace jalnemex
 	        unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 	        unityActivity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
 	        
-	        webviewClass = new AndroidJavaClass("com.talvivel.talviveladid.TalviVelADID");
-	        webviewClass.CallStatic("Setup", unityActivity);
+	        adidPluginClass = new AndroidJavaClass("com.talvivel.talviveladid.TalviVelADID");
+	        adidPluginClass.CallStatic("Setup", unityActivity);
 	        Utils.Log("unity - DeviceADID platform setup OK", Utils.LogType.DEBUG, false);
 	    }
 	    
@@ -93,17 +93,17 @@ namespace jalnemex
 	    /// </summary>
 	    static private void platformGetADID()
 	    {
-	        ADID = webviewClass.CallStatic<string>("GetADID");
+	        ADID = adidPluginClass.CallStatic<string>("GetADID");
 	    }
 	    
 	    static private void platformCheckAdTrackingEnabled()
 	    {
-	        isAdTrackingEnabled = webviewClass.CallStatic<bool>("CheckAdTrackingEnabled");
+	        isAdTrackingEnabled = adidPluginClass.CallStatic<bool>("CheckAdTrackingEnabled");
 	    }
 	    
 	    static private void platformCheckIfInitialised()
 	    {
-	        isInitialised = webviewClass.CallStatic<bool>("HasInitialised");
+	        isInitialised = adidPluginClass.CallStatic<bool>("HasInitialised");
 	    }
 	    #endregion
 	}
