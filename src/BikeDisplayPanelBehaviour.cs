@@ -64,8 +64,7 @@ public class BikeDisplayPanelBehaviour : MonoBehaviour
         // world-space size.
         b = Utils.CalculateBounds(_bike.transform);
 
-        Vector3 position;
-        position = new Vector3(_platform.localPosition.x + bikePositioning.UnlockedOffset.x, _platform.localPosition.y + bikePositioning.UnlockedOffset.y, _platform.localPosition.z + bikePositioning.UnlockedOffset.z);
+        Vector3 position = new Vector3(_platform.localPosition.x + bikePositioning.UnlockedOffset.x, _platform.localPosition.y + bikePositioning.UnlockedOffset.y, _platform.localPosition.z + bikePositioning.UnlockedOffset.z);
 
         {
             // h is the height from the bounds centre to the bottom, in panel space. If h is 30,
