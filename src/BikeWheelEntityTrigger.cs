@@ -31,8 +31,7 @@ public class BikeWheelEntityTrigger : MonoBehaviour
 		this.colliderNames[coll.name] = num + 1;
 		this.colliderTags.TryGetValue(coll.tag, out num);
 		this.colliderTags[coll.tag] = num + 1;
-		string tag;
-		switch (tag = coll.tag)
+		switch (coll.tag)
 		{
 		// Counted only; no zone event.
 		case "Finish":
@@ -84,8 +83,7 @@ public class BikeWheelEntityTrigger : MonoBehaviour
 		{
 			this.colliderTags[coll.tag] = num - 1;
 		}
-		string tag;
-		switch (tag = coll.tag)
+		switch (coll.tag)
 		{
 		case "WaterZone":
 		case "MudZone":
