@@ -26,11 +26,11 @@ public class BikeWheelEntityTrigger : MonoBehaviour
 	{
 		this.collName = coll.name;
 		this.collTag = coll.tag;
-		int num = 0;
-		this.colliderNames.TryGetValue(coll.name, out num);
-		this.colliderNames[coll.name] = num + 1;
-		this.colliderTags.TryGetValue(coll.tag, out num);
-		this.colliderTags[coll.tag] = num + 1;
+		int count = 0;
+		this.colliderNames.TryGetValue(coll.name, out count);
+		this.colliderNames[coll.name] = count + 1;
+		this.colliderTags.TryGetValue(coll.tag, out count);
+		this.colliderTags[coll.tag] = count + 1;
 		switch (coll.tag)
 		{
 		// Counted only; no zone event.
@@ -63,25 +63,25 @@ public class BikeWheelEntityTrigger : MonoBehaviour
 	{
 		this.collName = string.Empty;
 		this.collTag = string.Empty;
-		int num = 0;
-		this.colliderNames.TryGetValue(coll.name, out num);
+		int count = 0;
+		this.colliderNames.TryGetValue(coll.name, out count);
 		// Clamp so an exit without a matching enter never leaves a negative count.
-		if (num <= 0)
+		if (count <= 0)
 		{
 			this.colliderNames[coll.name] = 0;
 		}
 		else
 		{
-			this.colliderNames[coll.name] = num - 1;
+			this.colliderNames[coll.name] = count - 1;
 		}
-		this.colliderTags.TryGetValue(coll.tag, out num);
-		if (num <= 0)
+		this.colliderTags.TryGetValue(coll.tag, out count);
+		if (count <= 0)
 		{
 			this.colliderTags[coll.tag] = 0;
 		}
 		else
 		{
-			this.colliderTags[coll.tag] = num - 1;
+			this.colliderTags[coll.tag] = count - 1;
 		}
 		switch (coll.tag)
 		{
