@@ -20,7 +20,7 @@ public class FloatingLevelNameBehaviour : MonoBehaviour
 	private void SetUp()
 	{
 		ILevelRecord selected = LevelLineupManager.GetSelected();
-		string[] array = selected.GetDisplayName().Split('_');
+		string[] displayNameParts = selected.GetDisplayName().Split('_');
 		if (LevelLineupManager.GetSelected().IsBonus())
 		{
 			_levelName.text = Lang.Get("LevelName:" + selected.GetName());
@@ -35,8 +35,8 @@ public class FloatingLevelNameBehaviour : MonoBehaviour
 		{
 			// Only regular levels get a prefix: the display name's first '_' part, e.g. "3_Foo"
 			// gives "3 " before the translated name.
-			_levelName.text = array[0] + " " + Lang.Get("LevelName:" + selected.GetName());
-			_levelName.text = array[0] + " " + Lang.Get("LevelName:" + selected.GetName());
+			_levelName.text = displayNameParts[0] + " " + Lang.Get("LevelName:" + selected.GetName());
+			_levelName.text = displayNameParts[0] + " " + Lang.Get("LevelName:" + selected.GetName());
 		}
 	}
 }
