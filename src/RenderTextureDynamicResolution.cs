@@ -32,7 +32,7 @@ public class RenderTextureDynamicResolution : MonoBehaviour
 
             int width = Screen.width;
             // 3/4 of the width: a screen 1080 wide gives 810.
-            int height = Mathf.RoundToInt((float) Screen.width * 0.75f);
+            int height = Mathf.RoundToInt(Screen.width * 0.75f);
 
             RT = new RenderTexture(width, height, 24);
             
